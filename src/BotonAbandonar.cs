@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class BotonAbandonar : BotonGenerico {
+
+	// Escena a la que vamos
+	public string _escena = "Menu";
+
+
+	protected override bool ProcesarPulsacion()
+	{
+		// Quitamos la pausa
+		Time.timeScale = 1;
+
+		
+		// Cargamos la escena
+		LevelManager.Instance.Abandonar (_escena);
+		
+
+		return true;
+	}
+}
