@@ -146,7 +146,7 @@ public class ContarManager : LevelManager
             _nidosActuales._nido._colliderNido.transform.localPosition = posicionCollider;
             _nidosActuales._nido._textoCantidad.Text = "2";
             _nidosActuales._nido._textoOperacion.Text = parametros.OperacionEjemplo;
-            if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.SUMA)
+            if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.suma)
             {
                 _nidosActuales._nido._interrogacion.Text = " ";
             }

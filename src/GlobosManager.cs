@@ -165,7 +165,7 @@ public class GlobosManager : LevelManager {
     public void ComprobarTutorial() {
         if (esColores) {
             _animator.SetInteger("TipoTutorial", 0);
-        } else if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.cuentas) {
+        } else if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.conteo) {
             _animator.SetInteger("TipoTutorial", 1);
         } else {
             _animator.SetInteger("TipoTutorial", 2);
@@ -180,7 +180,7 @@ public class GlobosManager : LevelManager {
     public override void SaltarTutorial() {
         if (esColores) {
             _animator.Play("GlobosTutorialColores", -1, .88f);
-        } else if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.cuentas) {
+        } else if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.conteo) {
             _animator.Play("GlobosTutorialConteo", -1, .9f);
         } else {
             _animator.Play("GlobosTutorialCuentas", -1, .89f);
@@ -246,7 +246,7 @@ public class GlobosManager : LevelManager {
                         }
                     }
                 }
-            } else if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.cuentas) {
+            } else if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.conteo) {
                 int numeroElementos = UnityEngine.Random.Range(parametros.operando1Min[_dificultad], parametros.operando1Max[_dificultad] + 1);
 
                 _resultado = numeroElementos.ToString();
@@ -307,7 +307,7 @@ public class GlobosManager : LevelManager {
             _counter++;
         }
 
-        if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.cuentas) {
+        if (parametros.tipoOperacion == AjusteParametrosSO.TipoOperacion.conteo) {
             Operacion.Text = string.Empty;
         } else {
             Operacion.Text = textoOperacion;

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>Stand-in for the "creditos" scene.</summary>
+public static class Creditos
+{
+    public static void Construir()
+    {
+    }
+}

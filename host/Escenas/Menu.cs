@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>Stand-in for the "Menu" scene.</summary>
+public static class Menu
+{
+    public static void Construir()
+    {
+    }
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+
+/// <summary>
+/// What every game scene shares: the camera, InputManager, the pause button and window (resume and
+/// leave), the skip-tutorial button, the three lives, the result sign (MuestraResultado) and the
+/// victory screen with its times, stars and button. Windows that slide in during the game wait
+/// above the screen (y = 12 and up), where the host's taps by name still reach them.
+/// </summary>
+public class PartesJuego
+{
+    public Camera Camara;
+    public Animator VentanaPausa;
+    public Vidas Vidas;
+    public MuestraResultado Resultado;
+    public GameObject PantallaVictoria;
+    public BotonGenerico SaltarTutorial;
+
+    /// <summary>Builds the shared parts; buttons get 3D colliders when the camera is a perspective one.</summary>
+    public static PartesJuego Construir<TSaltar>(bool ortografica) where TSaltar : BotonGenerico, new()
+    {
+        PartesJuego j = new PartesJuego();
+        bool tresD = !ortografica;
+        j.Camara = Escena.Camara(ortografica);
+        Escena.Entrada();
+
+        GameObject hud = Escena.Objeto("HUD");
+        Boton<BotonSumar>(tresD, "BotonPausa", hud.transform, -7.5f, 4.2f)._entrada = "EntrarPausa";
+        j.SaltarTutorial = Boton<TSaltar>(tresD, "BotonSaltarTutorial", hud.transform, 7.5f, -4.2f);
+
+        GameObject pausa = Escena.Objeto("VentanaPausa", null, 0, 20);
+        j.VentanaPausa = pausa.Con<Animator>();
+        Boton<BotonSumar>(tresD, "BotonReanudar", pausa.transform, -1.5f, 0)._entrada = "SalirPausa";
+        Boton<BotonAbandonar>(tresD, "BotonAbandonar", pausa.transform, 1.5f, 0);
+
+        GameObject vidas = Escena.Objeto("Vidas", hud.transform, 6f, 4.2f);
+        j.Vidas = vidas.Con<Vidas>();
+        j.Vidas._vidas = new Vida[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject v = Escena.Objeto("Vida" + (i + 1), vidas.transform, i * 0.8f, 0);
+            Escena.Dibujo(v, "vida");
+            j.Vidas._vidas[i] = v.Con<Vida>();
+        }
+
+        GameObject resultado = Escena.Objeto("MuestraResultado", null, 0, 1.5f);
+        resultado.Con<Animator>();
+        resultado.Con<MeshRenderer>();
+        resultado.Con<EasyFontTextMesh>();
+        Escena.Dibujo(Escena.Objeto("Tick", resultado.transform), "tick");
+        j.Resultado = resultado.Con<MuestraResultado>();
+
+        j.PantallaVictoria = Escena.Objeto("PantallaVictoria", null, 0, 12);
+        Escena.Texto("Minutos", j.PantallaVictoria.transform, "0", -1, 1);
+        Escena.Texto("Segundos", j.PantallaVictoria.transform, "00", 1, 1);
+        Escena.Texto("NumeroEstrellas", j.PantallaVictoria.transform, "0", 0, 0);
+        Boton<BotonVictoria>(tresD, "BotonVictoria", j.PantallaVictoria.transform, 0, -1.5f)._escena = "Menu";
+        return j;
+    }
+
+    public static T Boton<T>(bool tresD, string nombre, Transform padre, float x, float y) where T : BotonGenerico, new()
+    {
+        return tresD ? Escena.Boton3D<T>(nombre, padre, x, y) : Escena.Boton<T>(nombre, padre, x, y);
+    }
+}
