@@ -25,6 +25,24 @@ public abstract class Prueba : IDisposable
     /// <summary>Starts the host from the loading screen with this test's data file.</summary>
     protected void Arrancar() { Anfitrion.Iniciar(Archivo); }
 
+    /// <summary>
+    /// Starts the host with an age and level saved and the cinematic seen, lets company load, sets
+    /// what a game button sets (stage, theme, order) and loads the game scene.
+    /// </summary>
+    protected void EntrarEnJuego(string escena, int nivel, int escenario, int orden, int tematica = 0, int edad = 6)
+    {
+        DatosJuego.Cinematica = true;
+        DatosJuego.Edad = edad;
+        DatosJuego.Nivel = nivel;
+        Arrancar();
+        Engine.Wait(4.5f);
+        GameManager.Instance.Escenario = escenario;
+        GameManager.Instance.Tematica = tematica;
+        GameManager.Instance.OrdenJuego = orden;
+        UnityEngine.SceneManagement.SceneManager.LoadScene(escena);
+        Engine.Frame();
+    }
+
     /// <summary>Runs host commands, one a line, and returns what they printed.</summary>
     protected string Ordenes(params string[] lineas)
     {
