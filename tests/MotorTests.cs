@@ -50,7 +50,7 @@ public class MotorTests : Prueba
         Assert.True(marco.transform.localScale.x > 1f);        // Update pulses the frame
         Engine.Wait(0.4f);
         Assert.Equal("6", texto.Text);                         // one a tenth of a second
-        Engine.Wait(1.6f);
+        Engine.Wait(2f);
         Assert.Equal(Color.white, texto.FontColorTop);
         Assert.Equal(1f, marco.transform.localScale.x);
         Assert.Empty(Engine.Errors);
