@@ -97,9 +97,7 @@ public class DatosJuego : MonoBehaviour
                         language = "pt";
                         break;
                     case SystemLanguage.Swedish:
-                        // This code is "sw", but the Swedish column in the string sheet is read
-                        // from the "sv" attribute.
-                        language = "sw";
+                        language = "sv";
                         break;
                     case SystemLanguage.Russian:
                         language = "ru";

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -33,5 +35,101 @@ public class MenuTests : Prueba
         Assert.Equal(20f + 10 * 1280f / 720f + 4, Anfitrion.Buscar("Fondo1").transform.position.x, 2);
         Assert.Equal("0", ContadorEstrellas.Instance.TextoNumeroEstrellas.Text);
         Assert.Empty(Engine.Errors);
+    }
+
+    private static string Texto(string nombre) { return Anfitrion.Buscar(nombre).GetComponent<EasyFontTextMesh>().Text; }
+
+    private static string Imagen(string nombre) { return Anfitrion.Buscar(nombre).GetComponent<SpriteRenderer>().sprite.name; }
+
+    [Fact]
+    public void MenuPrincipal_EdadIdiomaSonidoValorarYCreditosConToques()
+    {
+        EnMenu();
+        Ordenes("tocar BotonPlay", "tocar BotonPlayEdad", "tocar Edad0");
+        Assert.Equal(0, DatosJuego.Edad);
+        Assert.Equal("", Texto("TextoNumeroAnos"));
+        Ordenes("tocar Edad7", "tocar Edad3", "tocar Edad5");
+        Assert.Equal("73", Texto("TextoNumeroAnos"));
+        Ordenes("tocar EdadBorrar", "tocar Edad7", "tocar BotonPlayEdad");
+        Assert.Equal(7, DatosJuego.Edad);
+        Assert.Equal(1, DatosJuego.Nivel);
+        Assert.Equal("Intermediate", Texto("IndicadorNivel"));
+        Ordenes("esperar 4");
+        Assert.Equal(0, GameManager.Instance.Escenario);
+        Assert.Equal(20f, Camera.main.transform.position.x, 2);
+
+        Ordenes("tocar atras", "esperar 1", "tocar BotonIdioma", "tocar Bandera_fr");
+        Assert.Equal("Intermédiaire", Texto("IndicadorNivel"));
+        Assert.Equal("Bandera_fr", Imagen("BotonIdioma"));
+        Assert.Equal("fr", DatosJuego.Idioma);
+
+        Assert.Contains("[url] market://details", Ordenes("tocar valora"));
+        Assert.True(DatosJuego.Valorado);
+        Ordenes("tocar BotonConfig", "tocar audio-config");
+        Assert.False(DatosJuego.Sonido);
+        Assert.False(MusicManager.Instance.MenuMusic.isPlaying);
+        Assert.Equal("Son\ndésactivé", Texto("TextoAudio"));
+        Assert.Equal("audioOff", Imagen("audio-config"));
+        Assert.Contains("[url] https://play.google.com/store/apps/developer", Ordenes("tocar masJuegos-config"));
+        Assert.Contains("[escena] creditos", Ordenes("tocar creditos-config", "esperar 2"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Edad_LimitesDeNivelYAtrasGuardaLaEdad()
+    {
+        EnMenu(4, 0);
+        MenuManager mm = MenuManager.Instance;
+        foreach (int[] caso in new[] { new[] { 5, 0 }, new[] { 6, 1 }, new[] { 7, 1 }, new[] { 8, 2 } })
+        {
+            mm.EntradaMenu("cambiarNivel");
+            mm.EntradaMenu("EdadBorrar");
+            mm.EntradaMenu("Edad" + caso[0]);
+            mm.EntradaMenu("PlayEdad");
+            Assert.Equal(caso[1], DatosJuego.Nivel);
+            Engine.Wait(3.2f);
+            mm.EntradaMenu("atras");
+            Engine.Wait(1f);
+        }
+        mm.EntradaMenu("cambiarNivel");
+        Assert.True(Anfitrion.Buscar("BotonAtrasEdad").GetComponent<CircleCollider2D>().enabled);
+        Ordenes("tocar BotonAtrasEdad");
+        Assert.Equal(8, DatosJuego.Edad);
+        Assert.Equal("8", Texto("TextoNumeroAnos"));
+    }
+
+    [Fact]
+    public void Localizar_EspanolClaveDesconocidaYTraduccionVacia()
+    {
+        GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
+        gm.SeleccionarIdioma("es");
+        Assert.Equal("Intermedio", gm.Localizar("Intermedio"));
+        Assert.Equal(" ", gm.Localizar(""));
+        gm.SeleccionarIdioma("sv");
+        Assert.Equal("Medel", gm.Localizar("Intermedio"));
+        Assert.Equal("Sin clave", gm.Localizar("Sin clave"));
+        ContenedorCadenas cadenas = new ContenedorCadenas();
+        cadenas.Cadenas.Add(new Cadena { CadenaES = "Hola", CadenaSV = "" });
+        typeof(GameManager).GetField("_cadenas", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gm, cadenas);
+        Assert.Equal(" ", gm.Localizar("Hola"));
+    }
+
+    [Fact]
+    public void Idioma_DelSistemaSoloSinIdiomaGuardado()
+    {
+        CultureInfo antes = CultureInfo.CurrentUICulture;
+        try
+        {
+            string[][] casos = { new[] { "sv-SE", "sv" }, new[] { "es-ES", "es" }, new[] { "nb-NO", "no" }, new[] { "zh-TW", "ct" }, new[] { "zh-CN", "cs" }, new[] { "ja-JP", "en" } };
+            foreach (string[] caso in casos)
+            {
+                PlayerPrefs.FilePath = null;
+                CultureInfo.CurrentUICulture = new CultureInfo(caso[0]);
+                Assert.Equal(caso[1], DatosJuego.Idioma);
+            }
+            CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
+            Assert.Equal("en", DatosJuego.Idioma);
+        }
+        finally { CultureInfo.CurrentUICulture = antes; }
     }
 }
