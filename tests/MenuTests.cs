@@ -132,4 +132,138 @@ public class MenuTests : Prueba
         }
         finally { CultureInfo.CurrentUICulture = antes; }
     }
+
+    // What a won game leaves behind (LevelManager.PartidaTerminada and the stars), then the menu.
+    private static void VolverDeJuego(int orden, int estrellas)
+    {
+        GameManager.Instance.Escenario = orden / 3;
+        GameManager.Instance.Estrellas += estrellas;
+        if (!DatosJuego.GetJugado(orden)) DatosJuego.IndicarNuevoJuegoPendiente = orden + 1;
+        DatosJuego.SetJugado(orden);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+        Engine.Wait(3f);
+    }
+
+    [Fact]
+    public void Escenarios_RecorrerCandadosJugarYVolverConEstrellasYCromo()
+    {
+        EnMenu(7, 1);
+        Ordenes("tocar BotonPlay", "esperar 2");
+        Assert.Equal(20f, Camera.main.transform.position.x, 2);
+        Assert.Equal("Farm", Texto("TituloEscenario"));
+        Ordenes("arrastrar 7 2 -7 2 8", "esperar 2");
+        Assert.Equal("School", Texto("TituloEscenario"));
+        for (int i = 0; i < 4; i++) Ordenes("tocar flecha-derecha", "esperar 2");
+        Assert.Equal("Jungle", Texto("TituloEscenario"));
+        Assert.Equal(4, GameManager.Instance.Escenario);
+        Assert.NotNull(Anfitrion.Buscar("CandadoEscenario4"));
+        Ordenes("tocar Minijuego3#2", "esperar 2");
+        Assert.True((bool)Anfitrion.Buscar("CandadoEscenario4").GetComponent<Animator>().parameters["MostrarMensaje"]);
+        for (int i = 0; i < 4; i++) Ordenes("tocar flecha-izquierda", "esperar 2");
+        Assert.Equal(20f, Camera.main.transform.position.x, 2);
+
+        Assert.DoesNotContain("[escena]", Ordenes("tocar Minijuego3", "esperar 2"));
+        Assert.True(Anfitrion.Buscar("Flecha0").GetComponent<SpriteRenderer>().enabled);
+        string salida = Ordenes("tocar Minijuego2", "esperar 1.4");
+        Assert.DoesNotContain("[escena]", salida);
+        Assert.Contains("[escena] Contar", Ordenes("esperar 0.2"));
+        Assert.Equal(0, GameManager.Instance.OrdenJuego);
+
+        VolverDeJuego(0, 6);
+        Assert.Equal("6", Texto("TextoEstrellas"));
+        Assert.NotNull(Anfitrion.Buscar("Cromo1"));
+        Assert.True(DatosJuego.GetCromo("Cromo1"));
+        Assert.False(Anfitrion.Buscar("Minijuego3").transform.Find("Candado").gameObject.activeSelf);
+        Assert.Contains("[escena] Coleccion", Ordenes("tocar BotonColeccionCromo", "esperar 2"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void StageManager_SoloPremiumCerradoSinPremiumOSinGameManager()
+    {
+        StageManager sm = new GameObject("Escenario").AddComponent<StageManager>();
+        sm.soloPremium = true;
+        sm.candado = new GameObject("Candado");
+        Assert.False(sm.ComprobarDesbloqueo());
+        GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
+        Assert.False(sm.ComprobarDesbloqueo());
+        Assert.True(sm.candado.activeSelf);
+        Assert.False(sm.IntentarAbrirJuego(0));
+        gm.Premium = true;
+        Assert.True(sm.ComprobarDesbloqueo());
+        Assert.False(sm.candado.activeSelf);
+        Assert.True(sm.IntentarAbrirJuego(0));
+        gm.Premium = false;
+        sm.soloPremium = false;
+        Assert.True(sm.ComprobarDesbloqueo());
+    }
+
+    [Fact]
+    public void Boton_AbiertoSoloTrasGanarElAnteriorYElSiguienteResaltado()
+    {
+        DatosJuego.SetJugado(0);
+        DatosJuego.SetJugado(1);
+        EnMenu(7, 1);
+        Ordenes("tocar BotonPlay", "esperar 2");
+        foreach (string n in new[] { "Minijuego2", "Minijuego3", "Minijuego5" })
+            Assert.False(Anfitrion.Buscar(n).transform.Find("Candado").gameObject.activeSelf);
+        Assert.True(Anfitrion.Buscar("Minijuego4").transform.Find("Candado").gameObject.activeSelf);
+        Assert.False(Anfitrion.Buscar("Minijuego3").GetComponent<Animator>().parameters.ContainsKey("Elegido"));
+        Assert.True(Anfitrion.Buscar("Minijuego5").GetComponent<Animator>().parameters.ContainsKey("Elegido"));
+        Assert.Same(Anfitrion.Buscar("Minijuego5").transform, IndicadorUltimoJuego.BotonUltimoJuego);
+
+        Ordenes("tocar flecha-derecha", "esperar 2");
+        Assert.DoesNotContain("[escena]", Ordenes("tocar Minijuego4", "esperar 2"));
+        Assert.Equal(0, GameManager.Instance.Escenario);
+        Assert.Equal(Anfitrion.Buscar("Minijuego5").transform.position, Anfitrion.Buscar("IndicadorUltimoJuego").transform.position);
+    }
+
+    [Fact]
+    public void GetClosestPosition_ElEscenarioMasCercanoHastaDosPantallas()
+    {
+        EnMenu(7, 1);
+        MenuManager mm = MenuManager.Instance;
+        float ancho = 10 * 1280f / 720f, ultimo = 20 + 4 * (ancho + 4), destino;
+        Assert.False(mm.GetClosestPosition(ultimo, out destino));
+        Ordenes("tocar BotonPlay", "esperar 2");
+        Assert.True(mm.GetClosestPosition(20 + ancho, out destino));
+        Assert.Equal(20 + ancho + 4, destino, 3);
+        Assert.Equal(1, GameManager.Instance.Escenario);
+        mm.GetClosestPosition(ultimo + 2 * ancho - 0.5f, out destino);
+        Assert.Equal(ultimo, destino, 3);
+        Assert.Equal(4, GameManager.Instance.Escenario);
+        mm.GetClosestPosition(ultimo + 2 * ancho + 0.5f, out destino);
+        Assert.Equal(20f, destino, 3);
+        Assert.Equal(0, GameManager.Instance.Escenario);
+    }
+
+    [Fact]
+    public void ComprobarDesbloqueos_UnCromoLuegoTutorialYLuegoAvisoDeJuegoNuevo()
+    {
+        DatosJuego.Estrellas = 35;
+        EnMenu(7, 1);
+        Ordenes("tocar BotonPlay", "esperar 2");
+        Assert.NotNull(Anfitrion.Buscar("Cromo3"));
+        Assert.Null(Anfitrion.Buscar("Cromo2"));
+        Assert.True(DatosJuego.GetCromo("Cromo1") && DatosJuego.GetCromo("Cromo2") && DatosJuego.GetCromo("Cromo3"));
+        Assert.False(DatosJuego.GetCromo("Cromo4") || DatosJuego.GetCromo("CromoValorar"));
+        Assert.Equal(1, GameManager.Instance.PaginasAPasar);
+        Ordenes("tocar flecha-derecha", "esperar 1");
+        Assert.Equal(0, GameManager.Instance.Escenario);
+
+        DatosJuego.SetJugado(0);
+        DatosJuego.SetJugado(1);
+        VolverDeJuego(2, 1);
+        Assert.Null(Anfitrion.Buscar("Cromo4"));
+        Assert.NotNull(Anfitrion.Buscar("Dedo"));
+        Assert.True(DatosJuego.SabeCambiarDeEscena);
+
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+        Engine.Wait(3f);
+        Assert.Null(Anfitrion.Buscar("Dedo"));
+        Assert.Equal(20 + 10 * 1280f / 720f + 4, Anfitrion.Buscar("IndicadorNuevoJuego").transform.position.x, 2);
+        Assert.Equal(0, DatosJuego.IndicarNuevoJuegoPendiente);
+        Assert.Equal(1, GameManager.Instance.Escenario);
+        Assert.Empty(Engine.Errors);
+    }
 }
