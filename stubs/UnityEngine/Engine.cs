@@ -68,6 +68,7 @@ namespace UnityEngine
             FrameCount = 0;
             Time.Reset();
             Input.Reset();
+            SceneManager.Reset();
         }
 
         /// <summary>Takes an object (and its children) out of the scene, as a prefab that Instantiate copies.</summary>

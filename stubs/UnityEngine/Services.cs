@@ -299,6 +299,8 @@ namespace UnityEngine.SceneManagement
             return Engine.pendingAsync;
         }
 
+        internal static void Reset() { sceneLoaded = null; }
+
         internal static void RaiseSceneLoaded(Scene scene)
         {
             if (sceneLoaded == null) return;
