@@ -4,8 +4,8 @@ using UnityEngine;
 /// Stand-in for the "Memory" scene: MemoryManager with its clip events, the buddy, the board
 /// (MemoryPuzzle) and the tile prefab, the picture pairs (fruits, instruments) with their backs,
 /// the operations of levels 1 and 2, and the piece selector of the album mode, waiting below the
-/// screen (clear of the victory screen above, within the 20 units of SelectorPiezas' ray).
-/// A perspective camera: tiles and selector buttons are hit by 3D ray casts.
+/// screen. An orthographic camera: the tiles and the selector's buttons have 3D colliders, which
+/// MemoryManager and SelectorPiezas ray cast along the view; the other buttons are 2D.
 /// </summary>
 public static class Memory
 {
@@ -15,7 +15,7 @@ public static class Memory
 
     public static void Construir()
     {
-        PartesJuego.Construir<SkipTutorial>(false);
+        PartesJuego.Construir<SkipTutorial>(true);
 
         GameObject buddy = Escena.Objeto("BuddyInicio", null, -6, -3);
         Escena.Dibujo(buddy, "buddy");
@@ -49,7 +49,7 @@ public static class Memory
         BotonSelector("BtnBajarPiezas", selector.transform, -2);
         BotonSelector("BtnSubirPiezas", selector.transform, 2);
         BotonSelector("BotonPlay", selector.transform, 0, 1.5f);
-        Escena.Boton3D<BotonMemory>("BotonMemory", selector.transform, 3, 1.5f)._escena = "Coleccion";
+        Escena.Boton<BotonMemory>("BotonMemory", selector.transform, 3, 1.5f)._escena = "Coleccion";
     }
 
     // A tile: back and face sprites, the operation texts (hidden until used), the green tick and
