@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>The Menu scene through the host: main menu, stages, the return from a game, shop and decoration.</summary>
@@ -265,5 +266,83 @@ public class MenuTests : Prueba
         Assert.Equal(0, DatosJuego.IndicarNuevoJuegoPendiente);
         Assert.Equal(1, GameManager.Instance.Escenario);
         Assert.Empty(Engine.Errors);
+    }
+
+    // IAPManager keeps the store in statics, which outlive a test's world: start without one.
+    private static void TiendaNueva()
+    {
+        typeof(IAPManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    [Fact]
+    public void Tienda_PrecioPantallaDeCompraYCompraSinPagar()
+    {
+        TiendaNueva();
+        EnMenu(7, 1);
+        Assert.Equal("...", Texto("EtiquetaPrecio"));
+        Ordenes("esperar 2");
+        Assert.Equal("2,99 €", Texto("EtiquetaPrecio"));
+        Ordenes("tocar BotonPlay", "esperar 2", "tocar BotonAbrirCompraEscenario");
+        Assert.True(MenuManager.Instance.GetComponent<Animator>().parameters.ContainsKey("AparicionCompra"));
+        Assert.False(TouchCamera.Instance.active);
+        Assert.Contains("[tienda] compra rechazada", Ordenes("tocar BotonCompra"));
+        Assert.NotNull(Anfitrion.Buscar("EsperaCompra"));
+        Ordenes("esperar 5.2");
+        Assert.Null(Anfitrion.Buscar("EsperaCompra"));
+        Assert.False(DatosJuego.Premium);
+        Assert.False(StageManager.stageManagers[2].Desbloqueado);
+        Assert.Null(Anfitrion.Buscar("BotonRestaurar"));
+        Ordenes("tocar volver-compra", "esperar 1");
+        Assert.Equal(20f, Camera.main.transform.position.x, 2);
+        Assert.True(TouchCamera.Instance.active);
+        Ordenes("tocar atras", "esperar 1", "tocar BotonAbrirCompra", "tocar salir", "esperar 1");
+        Assert.Equal(-30f, Camera.main.transform.position.x);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Tienda_CompraAprobadaHacePremiumSinAnunciosNiCandados()
+    {
+        TiendaNueva();
+        EnMenu(7, 1);
+        try
+        {
+            UnityPurchasing.ApprovePurchasesForTest(true);
+            Ordenes("tocar BotonPlay", "esperar 2");
+            Assert.Contains("[tienda] compra aprobada", Ordenes("tocar BotonAbrirCompraEscenario", "tocar BotonCompra"));
+        }
+        finally
+        {
+            UnityPurchasing.ApprovePurchasesForTest(false);
+            TiendaNueva();
+        }
+        Assert.True(DatosJuego.Premium);
+        Assert.DoesNotContain("banner mostrado", Ordenes("esperar 3"));
+        Assert.Equal(2, Salida.ToString().Split("[escena] Menu").Length - 1);
+        Assert.True(StageManager.stageManagers[2].Desbloqueado);
+        Assert.Null(Anfitrion.Buscar("CandadoEscenario2"));
+        Assert.Null(Anfitrion.Buscar("BotonAbrirCompraEscenario"));
+        Ordenes("tocar atras", "esperar 2");
+        Assert.Null(Anfitrion.Buscar("BotonAbrirCompra"));
+        for (int i = 0; i < 4; i++) AdManager.Instance.RequestInterstitial();
+        Assert.DoesNotContain("intersticial", Salida.ToString());
+    }
+
+    [Fact]
+    public void Anuncios_PrimerIntersticialTrasTresJuegosLuegoCadaTresYElTiempoSeDetiene()
+    {
+        Arrancar();
+        Engine.Wait(4f);
+        for (int juego = 1; juego <= 6; juego++)
+        {
+            AdManager.Instance.RequestInterstitial();
+            AdManager.Instance.ShowInterstitial();
+            Engine.Frame();
+            Assert.Equal(juego % 3 == 0 ? 0f : 1f, Time.timeScale);
+            Engine.Wait(2.1f);
+            Assert.Equal(1f, Time.timeScale);
+        }
+        Assert.Equal(2, Salida.ToString().Split("[anuncio] intersticial mostrado").Length - 1);
+        Assert.Equal(2, Salida.ToString().Split("[anuncio] intersticial cerrado").Length - 1);
     }
 }
