@@ -345,4 +345,33 @@ public class MenuTests : Prueba
         Assert.Equal(2, Salida.ToString().Split("[anuncio] intersticial mostrado").Length - 1);
         Assert.Equal(2, Salida.ToString().Split("[anuncio] intersticial cerrado").Length - 1);
     }
+
+    private static float X(string nombre) { return Anfitrion.Buscar(nombre).transform.position.x; }
+
+    [Fact]
+    public void Decoracion_HudEnLosBordesAnimalesNubesJuguetesYPromocion()
+    {
+        EnMenu(7, 1);
+        float camion = X("camionMenu"), perro = X("perroMenu"), nube = X("Nube1");
+        Ordenes("esperar 10");
+        Assert.True(X("camionMenu") < camion - 10);
+        Assert.True(X("perroMenu") > perro);
+        Assert.True(X("Nube1") < nube);
+        Assert.Equal("iconoMonter", Imagen("IconoPromocion"));
+        Assert.Equal("enlacea1", Anfitrion.Buscar("PromocionCruzada").GetComponent<BotonEntrada>().Entrada);
+        Assert.DoesNotContain("[escena]", Ordenes("tocar PromocionCruzada", "esperar 2"));
+
+        Ordenes("tocar BotonPlay", "esperar 2");
+        float leon = X("leonMenu"), borde = 5 * 1280f / 720f - 0.8f;
+        Ordenes("esperar 1");
+        Assert.Equal(leon, X("leonMenu"));
+        Assert.Same(Camera.main.transform, Anfitrion.Buscar("HUD").transform.parent);
+        Assert.Equal(20 - borde, X("atras"), 2);
+        Assert.Equal(20 + borde, X("BotonColeccion"), 2);
+        Assert.Null(Anfitrion.Buscar("BotonColeccion").GetComponent<AlinearHUD>());
+        string salida = Ordenes("tocar BotonCajaMagia", "esperar 1");
+        Assert.Contains("[particulas] ParticulasMagia2", salida);
+        Assert.Contains("[sonido] Alegria", salida);
+        Assert.Empty(Engine.Errors);
+    }
 }
