@@ -181,4 +181,18 @@ public class ColeccionTests : Prueba
         Assert.True(Vector3.Distance(celdas[0], tiles[0].transform.position) < 0.01f);
         Assert.True(Vector3.Distance(antes, Objeto(ocupante).transform.position) < 0.01f);
     }
+
+    [Fact]
+    public void Mosaico_EnPausaSeReanudaOSeVuelveAlAlbum()
+    {
+        EntrarEnJuego("Mosaico", 0, 0, -1);
+        GameManager.Instance.TemaColeccion = Escena.Imagen("Tema", 600, 600);
+        Ordenes("esperar 2", "tocar BotonPlay", "tocar BotonPausa", "esperar 1");
+        Assert.Equal(0, Time.timeScale);
+        Ordenes("tocar BotonReanudar");
+        Assert.Equal(1, Time.timeScale);
+        string salida = Ordenes("tocar BotonPausa", "esperar 1", "tocar BotonAbandonar", "esperar 1.2");
+        Assert.Contains("resultado=Abandona", salida);
+        Assert.Contains("[escena] Coleccion", salida);
+    }
 }

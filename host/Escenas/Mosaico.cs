@@ -7,7 +7,8 @@ using UnityEngine;
 /// walking buddy, the piece selector (2 x 2 up to 7 x 7) on the right, the sample picture on the
 /// left, and the tile prefab on the tile layer. MosaicoPuzzle lies 7.52 in front of the camera, the
 /// depth at which MosaicoManager turns the pointer into a world point, so a dragged tile stays under
-/// the pointer. The victory button goes back to the album.
+/// the pointer. The victory and leave buttons go back to the album, the only way in; the pause window
+/// waits lower than the shared one, where the camera's ray still reaches its buttons.
 /// </summary>
 public static class Mosaico
 {
@@ -17,6 +18,9 @@ public static class Mosaico
     {
         PartesJuego partes = PartesJuego.Construir<SkipTutorial>(false);
         partes.PantallaVictoria.GetComponentInChildren<BotonVictoria>()._escena = "Coleccion";
+        // Within the 20 units of InputManager's ray from the perspective camera.
+        partes.VentanaPausa.transform.position = new Vector3(0, 14, 0);
+        partes.VentanaPausa.GetComponentInChildren<BotonAbandonar>()._escena = "Coleccion";
 
         GameObject tile = Escena.Prefab("MosaicoTile");
         tile.layer = CapaTiles;
