@@ -34,6 +34,7 @@ public static class Coleccion
         }
         Escena.Traducido("Titulo", album._hojas[0], "Mi álbum", 4.5f, 2);
 
+        // A spread's cards alternate between its left and right pages, side by side from the spine.
         int[] enHoja = new int[album._hojas.Length];
         int[] enPliego = new int[album._hojas.Length];
         foreach (CromoColeccion c in Datos.Cromos)
