@@ -26,7 +26,7 @@ public class PuzzleTests : Prueba
 
         Vector3 casa = Posicion("Pieza2");
         Ordenes("arrastrar Pieza2 0 -0.5", "esperar 1");
-        Cerca(new Vector3(0, -0.5f, 0), Posicion("Pieza2"));      // dropped far: it stays
+        Cerca(new Vector3(0, -0.5f, 0), Posicion("Pieza2"));            // dropped far: it stays
         Ordenes("esperar 1.5");
         Cerca(casa, Posicion("Pieza2"));                                 // 2 s alone: back home
 
@@ -45,6 +45,9 @@ public class PuzzleTests : Prueba
         Assert.Equal(10, DatosJuego.Estrellas);
 
         Assert.Contains("[escena] Menu", Ordenes("tocar BotonVictoria", "esperar 4"));
+        Ordenes("esperar 3");                                            // VolverDePuzzle hands the stars over
+        Assert.Equal(1, GameManager.Instance.Escenario);
+        Assert.Equal("10", GameObject.Find("TextoEstrellas").GetComponent<EasyFontTextMesh>().Text);
         Assert.Empty(Engine.Errors);
     }
 
