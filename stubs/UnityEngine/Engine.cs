@@ -61,8 +61,6 @@ namespace UnityEngine
             s_invokeTimes.Clear();
             s_coroutines.Clear();
             s_realTimers.Clear();
-            s_scenes.Clear();
-            s_sceneNames.Clear();
             s_touching.Clear();
             s_pendingScene = null;
             pendingAsync = null;
