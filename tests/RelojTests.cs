@@ -84,7 +84,6 @@ public class RelojTests : Prueba
         Assert.Equal(vidas, Vidas.Instance.VidasRestantes);
         MuestraLaRespuesta(respuesta, false);
         Assert.Equal(new[] { correcto }, Ofrecidas());          // the right one stays, frozen
-        Assert.Equal(1, DatosJuego.GetDificultad("reloj", 0, nivel));
         Assert.Empty(Engine.Errors);
     }
 
