@@ -49,9 +49,11 @@ namespace UnityEngine
             s_sceneNames[name] = name;
         }
 
-        /// <summary>Empties the world: every object, pending call and scene request; time starts again.</summary>
+        /// <summary>Empties the world: every object, pending call, scene request and scene builder; time starts again.</summary>
         public static void Reset()
         {
+            s_scenes.Clear();
+            s_sceneNames.Clear();
             foreach (GameObject go in objects.ToArray()) DestroyNow(go);
             objects.Clear();
             s_destroyQueue.Clear();
