@@ -129,6 +129,18 @@ public class ContarTests : Prueba
     }
 
     [Fact]
+    public void Abandonar_DesdeLaPausaVuelveAlMenu()
+    {
+        EntrarEnJuego("Contar", 1, 0, 0);
+        Saltar();
+        string salida = Ordenes("tocar BotonPausa", "esperar 1", "tocar BotonAbandonar", "esperar 1.5");
+        Assert.Contains("resultado=Abandona", salida);
+        Assert.Contains("[escena] Menu", salida);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(DatosJuego.GetJugado(0));
+    }
+
+    [Fact]
     public void Nivel0_CuentaSinVidasYLasEstrellasSonDeVidasYNivel()
     {
         EntrarEnJuego("Contar", 0, 0, 0);
