@@ -40,9 +40,14 @@ public class ContarTests : Prueba
     }
 
     [Fact]
-    public void Contar_TresEjerciciosDanLaVictoriaYVuelveAlMenu()
+    public void Contar_DesdeElEscenarioTresEjerciciosDanLaVictoriaYVuelveAlEscenario()
     {
-        EntrarEnJuego("Contar", 1, 0, 0);
+        DatosJuego.Cinematica = true;
+        DatosJuego.Edad = 6;
+        DatosJuego.Nivel = 1;
+        Arrancar();
+        Ordenes("esperar 5", "tocar BotonPlay", "esperar 2");
+        Assert.Contains("[escena] Contar", Ordenes("tocar Minijuego2", "esperar 2"));   // the stage view's first game
         Saltar();
         Assert.Null(GameObject.Find("BotonSaltarTutorial"));
         Assert.Contains("[sonido] Silbato", Salida.ToString());
@@ -108,7 +113,11 @@ public class ContarTests : Prueba
         Assert.True(DatosJuego.GetJugado(0));
         Assert.Contains("Gana", Salida.ToString());
 
-        Assert.Contains("[escena] Menu", Ordenes("tocar BotonVictoria", "esperar 3.5"));   // after the interstitial
+        // Back in the stage view, the stars count up and the next game opens.
+        Assert.Contains("[escena] Menu", Ordenes("tocar BotonVictoria", "esperar 6"));
+        Assert.Equal(20f, Camera.main.transform.position.x, 2);
+        Assert.Equal("6", GameObject.Find("TextoEstrellas").GetComponent<EasyFontTextMesh>().Text);
+        Assert.False(GameObject.Find("Minijuego3").transform.Find("Candado").gameObject.activeSelf);
         Assert.Empty(Engine.Errors);
     }
 
