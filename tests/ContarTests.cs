@@ -13,14 +13,16 @@ public class ContarTests : Prueba
     private static string Cantidad() { return GameObject.Find("TextoCantidad").GetComponent<EasyFontTextMesh>().Text; }
     private static Vector3 Pantalla(string nombre) { return Camera.main.WorldToScreenPoint(GameObject.Find(nombre).transform.position); }
 
+    private static readonly FieldInfo EstadoPajaro = typeof(PajaroContar).GetField("_estado", BindingFlags.NonPublic | BindingFlags.Instance);
+    private static string Estado(Component pajaro) { return EstadoPajaro.GetValue(pajaro.GetComponent<PajaroContar>()).ToString(); }
+
     // A flying bird in sight and clear of the others, of the nest's colour or of another one (waits for one).
     private static Transform Pajaro(bool delColor)
     {
-        FieldInfo estado = typeof(PajaroContar).GetField("_estado", BindingFlags.NonPublic | BindingFlags.Instance);
         for (int i = 0; i < 40; i++)
         {
             PajaroContar[] pajaros = GameObject.Find("PadrePajaros").GetComponentsInChildren<PajaroContar>();
-            Transform p = pajaros.Where(b => estado.GetValue(b).ToString() == "volando" && (int)b.GetComponent<Animator>().parameters["indiceColor"] == ColorNido() == delColor)
+            Transform p = pajaros.Where(b => Estado(b) == "volando" && (int)b.GetComponent<Animator>().parameters["indiceColor"] == ColorNido() == delColor)
                 .Select(b => b.transform).FirstOrDefault(t => Mathf.Abs(t.position.x) < 6.5f && t.position.y > 1f && t.position.y < 4.6f
                     && !pajaros.Any(o => o.transform != t && Vector3.Distance(o.transform.position, t.position) < 1.5f));
             if (p != null) return p;
@@ -53,7 +55,9 @@ public class ContarTests : Prueba
         Assert.Contains("[sonido] Silbato", Salida.ToString());
 
         // A bird of another colour is refused; checking a wrong count takes a life.
-        LlevarAlNido(Pajaro(false));
+        Transform otro = Pajaro(false);
+        LlevarAlNido(otro);
+        Assert.Equal("escapando", Estado(otro));
         Assert.Equal("0", Cantidad());
         Assert.Equal("Pop", GameObject.Find("FeedbackNegativo").GetComponent<Animator>().state);
         Ordenes("tocar BotonNido1");
@@ -122,10 +126,15 @@ public class ContarTests : Prueba
     }
 
     [Fact]
-    public void Contar_SinVidasLaPartidaSePierdeYVuelveAlMenu()
+    public void Contar_TutorialEnteroYSinVidasLaPartidaSePierdeYVuelveAlMenu()
     {
         EntrarEnJuego("Contar", 2, 1, 0);
-        Saltar();
+        Ordenes("esperar 3.5");
+        Assert.Equal("3", Cantidad());   // the tutorial counts 2 + 1 on the nest
+        Assert.NotNull(GameObject.Find("BotonSaltarTutorial"));
+        Ordenes("esperar 3.5");          // its end: the whistle and the first exercise
+        Assert.Null(GameObject.Find("BotonSaltarTutorial"));
+        Assert.Equal("0", Cantidad());
         Assert.NotNull(GameObject.Find("NidosTransportes"));
         Assert.Null(GameObject.Find("NidosAnimales"));
         Ordenes("tocar BotonNido1", "tocar BotonNido1", "tocar BotonNido1");
