@@ -49,7 +49,7 @@ namespace UnityEngine
             s_sceneNames[name] = name;
         }
 
-        /// <summary>Empties the world: every object, pending call, scene request and scene builder; time starts again.</summary>
+        /// <summary>Empties the world: every object, pending call, scene and scene request; time starts again.</summary>
         public static void Reset()
         {
             s_scenes.Clear();
