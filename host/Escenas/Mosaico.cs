@@ -18,8 +18,6 @@ public static class Mosaico
     {
         PartesJuego partes = PartesJuego.Construir<SkipTutorial>(false);
         partes.PantallaVictoria.GetComponentInChildren<BotonVictoria>()._escena = "Coleccion";
-        // Within the 20 units of InputManager's ray from the perspective camera.
-        partes.VentanaPausa.transform.position = new Vector3(0, 14, 0);
         partes.VentanaPausa.GetComponentInChildren<BotonAbandonar>()._escena = "Coleccion";
 
         GameObject tile = Escena.Prefab("MosaicoTile");

@@ -4,8 +4,8 @@ using UnityEngine;
 /// What every game scene shares: the camera, InputManager, the pause button and window (resume and
 /// leave), the skip-tutorial button, the three lives, the result sign (MuestraResultado), the
 /// victory screen with its times, stars and button, and the defeat screen. Windows that slide in
-/// during the game wait above the screen (y = 12 and up), where the host's taps by name still reach
-/// them; ClipsJuego brings them in.
+/// during the game wait above the screen (y = 12 to 16), where the host's taps by name still reach
+/// them, within the 20 units of InputManager's ray from a perspective camera; ClipsJuego brings them in.
 /// </summary>
 public class PartesJuego
 {
@@ -29,7 +29,7 @@ public class PartesJuego
         Boton<BotonSumar>(tresD, "BotonPausa", hud.transform, -7.5f, 4.2f)._entrada = "EntrarPausa";
         j.SaltarTutorial = Boton<TSaltar>(tresD, "BotonSaltarTutorial", hud.transform, 7.5f, -4.2f);
 
-        GameObject pausa = Escena.Objeto("VentanaPausa", null, 0, 20);
+        GameObject pausa = Escena.Objeto("VentanaPausa", null, 0, 14);
         j.VentanaPausa = pausa.Con<Animator>();
         Escena.Traducido("TituloPausa", pausa.transform, "Pausa", 0, 1.5f);
         Boton<BotonSumar>(tresD, "BotonReanudar", pausa.transform, -1.5f, 0)._entrada = "SalirPausa";

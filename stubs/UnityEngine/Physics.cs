@@ -153,12 +153,13 @@ namespace UnityEngine
         internal static void SendTriggers(HashSet<Tuple<Collider2D, Collider2D>> tocando)
         {
             Collider2D[] todos = Activos(~0).ToArray();
+            bool[] conCuerpo = todos.Select(c => c.attachedRigidbody != null).ToArray();
             HashSet<Tuple<Collider2D, Collider2D>> ahora = new HashSet<Tuple<Collider2D, Collider2D>>();
             for (int i = 0; i < todos.Length; i++)
                 for (int j = i + 1; j < todos.Length; j++)
                 {
                     Collider2D a = todos[i], b = todos[j];
-                    if (a.gameObject == b.gameObject || (a.attachedRigidbody == null && b.attachedRigidbody == null) || !a.Solapa(b)) continue;
+                    if ((!conCuerpo[i] && !conCuerpo[j]) || ReferenceEquals(a.gameObject, b.gameObject) || !a.Solapa(b)) continue;
                     Tuple<Collider2D, Collider2D> par = Tuple.Create(a, b);
                     ahora.Add(par);
                     if (tocando.Contains(par)) continue;
