@@ -98,7 +98,9 @@ public class RelojTests : Prueba
         Assert.NotNull(GameObject.Find("FondoMetronomo"));
         string respuesta = Respuesta();
 
-        string salida = Ordenes("esperar " + (global::Reloj.DuracionReloj - 1));
+        // The game starts the clip part of the way through, by the difficulty's speed.
+        float velocidad = (float)typeof(RelojManager).GetField("_velocidadReloj", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(RelojManager.Instance);
+        string salida = Ordenes("esperar " + (global::Reloj.DuracionReloj * (1 - velocidad) - 1));
         Assert.Contains("[sonido] Susto", salida);
         Assert.Contains("[sonido] RisaBuddy", salida);
         Assert.Equal(3, Vidas.Instance.VidasRestantes);
@@ -110,7 +112,7 @@ public class RelojTests : Prueba
         Assert.Equal(0, Vidas.Instance.VidasRestantes);
         Assert.Contains("[musica] Derrota", salida);
         Assert.Equal(0, DatosJuego.GetDificultad("reloj", 1, 1));
-        Assert.Contains("[escena] Menu", Ordenes("esperar 4"));     // Final
+        Assert.Contains("[escena] Menu", salida.Substring(salida.IndexOf("[musica] Derrota")));     // Final
         Assert.False(DatosJuego.GetJugado(2));
         Assert.Empty(Engine.Errors);
     }

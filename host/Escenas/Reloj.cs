@@ -23,8 +23,12 @@ public static class Reloj
         Animator anim = manager.Con<Animator>();
         anim.AddEvent("", 0.5f, "PlayWhoses");
         anim.AddEvent("", 1f, "ComprobarTutorial");
-        anim.AddEvent("", 1.5f, "PlaySilbato");
-        anim.AddEvent("", 2f, "PreparacionEscena");
+        // ComprobarTutorial plays the tutorial's end (from 90%): its last events start the game.
+        foreach (string tutorial in new[] { "GlobosTutorialConteo", "GlobosTutorialCuentas" })
+        {
+            anim.AddEvent(tutorial, 4.5f, "PlaySilbato");
+            anim.AddEvent(tutorial, 5f, "PreparacionEscena");
+        }
         anim.AddEvent("PartidaPerdida", 3f, "Final");
         RelojManager rm = manager.Con<RelojManager>();
         rm.nombreAnaliticas = "Reloj";
@@ -73,8 +77,7 @@ public static class Reloj
     }
 
     // The clock or the metronome: its animation moves for DuracionReloj seconds, with the fright
-    // and the laugh near the end. The stopped clip has no events of its own: one that never comes
-    // stands in for it replacing the moving clip, so a tap stops the timeout.
+    // and the laugh near the end; the game starts it part of the way through by its speed.
     static GameObject Temporizador(string nombre, out Animator anim)
     {
         GameObject go = Escena.Objeto(nombre, null, 0, 1f);
@@ -83,7 +86,6 @@ public static class Reloj
         anim.AddEvent("RelojJuegoMovimiento", DuracionReloj - 3f, "SonarSusto");
         anim.AddEvent("RelojJuegoMovimiento", DuracionReloj - 1f, "SonarRisa");
         anim.AddEvent("RelojJuegoMovimiento", DuracionReloj, "TimeoutEjercicio");
-        anim.AddEvent("RelojJuegoParado", float.PositiveInfinity, "Parado");
         go.Con<EjercicioReloj>();
         return go;
     }

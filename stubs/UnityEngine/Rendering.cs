@@ -236,18 +236,32 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { _parameters[name] = value; }
         public void SetInteger(string name, int value) { _parameters[name] = value; }
-        public void Play(string stateName) { Cue(stateName); }
-        public void Play(string stateName, int layer, float normalizedTime) { Cue(stateName); }
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+
+        // Playing a state always replaces the clip playing; normalizedTime starts it part of the way
+        // through (the clip's length being its last event's time), so earlier events are passed by.
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            state = stateName;
+            List<Evento> clip = _events.Where(e => e.cue == stateName).ToList();
+            float desde = clip.Count > 0 ? normalizedTime * clip.Max(e => e.time) : 0;
+            Schedule(clip.Where(e => e.time >= desde), desde);
+        }
 
         internal void StartClip() { Cue(""); }
 
-        // A clip with events replaces the one playing; its events then run on scaled time.
+        // A trigger (or the start) whose clip has events replaces the one playing.
         private void Cue(string cue)
         {
             if (cue != "") state = cue;
             List<Evento> nuevos = _events.Where(e => e.cue == cue).ToList();
-            if (nuevos.Count == 0) return;
-            _pending = nuevos.Select(e => new KeyValuePair<float, Evento>(Time.time + e.time, e)).ToList();
+            if (nuevos.Count > 0) Schedule(nuevos, 0);
+        }
+
+        // The clip's events then run on scaled time.
+        private void Schedule(IEnumerable<Evento> eventos, float desde)
+        {
+            _pending = eventos.Select(e => new KeyValuePair<float, Evento>(Time.time + e.time - desde, e)).ToList();
             if (isActiveAndEnabled) RunEvents();
         }
 
