@@ -53,13 +53,17 @@ public static class Globos
         gm._prefabGlobo = Globo();
         gm.Fondos = new[] { Escena.Imagen("cieloEscenario0"), Escena.Imagen("cieloEscenario1"), Escena.Imagen("cieloEscenario2") };
 
+        go.Con<FinTutorial>().boton = j.SaltarTutorial.gameObject;
+
         Animator an = Escena.Animador(go);
         an.AddEvent("", 0.5f, "PlayWhoses");
         an.AddEvent("", 1f, "ComprobarTutorial");
+        an.AddEvent("MostrarTutorial", 8f, "OcultarSaltarTutorial");
         an.AddEvent("MostrarTutorial", 8f, "PlaySilbato");
         an.AddEvent("MostrarTutorial", 8.5f, "PreparacionEscena");
         foreach (string estado in new[] { "GlobosTutorialColores", "GlobosTutorialConteo", "GlobosTutorialCuentas" })
         {
+            an.AddEvent(estado, 0.5f, "OcultarSaltarTutorial");
             an.AddEvent(estado, 0.5f, "PlaySilbato");
             an.AddEvent(estado, 1f, "PreparacionEscena");
         }
@@ -107,5 +111,13 @@ public static class Globos
         globo.feedbackNegativo = Escena.Objeto("FeedbackNegativo", g.transform).Con<Animator>();
         globo.brillos = new[] { Escena.Dibujo(Escena.Objeto("Brillo", g.transform, 0.4f, 0.6f), "brillo") };
         return g;
+    }
+
+    // Stands in for the tutorial clips taking their skip button away as they end.
+    private class FinTutorial : MonoBehaviour
+    {
+        public GameObject boton;
+
+        void OcultarSaltarTutorial() { boton.SetActive(false); }
     }
 }
