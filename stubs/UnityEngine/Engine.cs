@@ -71,8 +71,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             SceneManager.Reset();
-            s_scenes.Clear();
-            s_sceneNames.Clear();
         }
 
         /// <summary>Takes an object (and its children) out of the scene, as a prefab that Instantiate copies.</summary>
