@@ -11,9 +11,15 @@ public class GlobosTests : Prueba
     [InlineData(1, 6, 8)]       // counting
     [InlineData(2, 6, 10)]      // addition
     [InlineData(2, 7, 10)]      // age 7: subtraction
-    public void Globos_CuatroAciertosGananEstrellasYVuelvenAlMenu(int nivel, int edad, int estrellas)
+    public void Globos_DesdeElMenuCuatroAciertosGananEstrellasYVuelven(int nivel, int edad, int estrellas)
     {
-        EntrarEnJuego("Globos", nivel, 0, 1, edad: edad);
+        DatosJuego.Cinematica = true;
+        DatosJuego.Edad = edad;
+        DatosJuego.Nivel = nivel;
+        DatosJuego.SetJugado(0);                               // Contar won: Globos is open
+        Arrancar();
+        Ordenes("esperar 5", "tocar BotonPlay", "esperar 2", "tocar Minijuego3", "esperar 3");
+        Assert.Equal("Globos", Engine.ActiveSceneName);
         Ordenes("esperar 2", "tocar BotonSaltarTutorial", "esperar 1.5");
 
         for (int ejercicio = 0; ejercicio < 4; ejercicio++)
@@ -42,6 +48,8 @@ public class GlobosTests : Prueba
         Assert.Equal(2, DatosJuego.GetDificultad("globos", 0, nivel));     // four right in a row
         string salida = Ordenes("tocar BotonVictoria", "esperar 4");
         Assert.Contains("[escena] Menu", salida);
+        Ordenes("esperar 3");                                  // the stars fly to the counter
+        Assert.Equal(estrellas.ToString(), Texto("TextoEstrellas"));
         Assert.Empty(Engine.Errors);
     }
 
