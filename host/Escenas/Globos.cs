@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -51,7 +52,7 @@ public static class Globos
         gm._mascaraGlobos = 1 << CapaGlobos;
         gm._formasGlobo = new[] { Escena.Imagen("globo1"), Escena.Imagen("globo2") };
         gm._prefabGlobo = Globo();
-        gm.Fondos = new[] { Escena.Imagen("cieloEscenario0"), Escena.Imagen("cieloEscenario1"), Escena.Imagen("cieloEscenario2") };
+        gm.Fondos = Enumerable.Range(0, 5).Select(i => Escena.Imagen("cieloEscenario" + i)).ToArray();
 
         go.Con<FinTutorial>().boton = j.SaltarTutorial.gameObject;
 
