@@ -54,20 +54,22 @@ public static class Globos
         gm._prefabGlobo = Globo();
         gm.Fondos = Enumerable.Range(0, 5).Select(i => Escena.Imagen("cieloEscenario" + i)).ToArray();
 
-        go.Con<FinTutorial>().boton = j.SaltarTutorial.gameObject;
+        go.Con<ClipsJuego>();
 
         Animator an = Escena.Animador(go);
         an.AddEvent("", 0.5f, "PlayWhoses");
         an.AddEvent("", 1f, "ComprobarTutorial");
-        an.AddEvent("MostrarTutorial", 8f, "OcultarSaltarTutorial");
+        an.AddEvent("MostrarTutorial", 8f, "OcultarObjeto", "BotonSaltarTutorial");
         an.AddEvent("MostrarTutorial", 8f, "PlaySilbato");
         an.AddEvent("MostrarTutorial", 8.5f, "PreparacionEscena");
         foreach (string estado in new[] { "GlobosTutorialColores", "GlobosTutorialConteo", "GlobosTutorialCuentas" })
         {
-            an.AddEvent(estado, 0.5f, "OcultarSaltarTutorial");
+            an.AddEvent(estado, 0.5f, "OcultarObjeto", "BotonSaltarTutorial");
             an.AddEvent(estado, 0.5f, "PlaySilbato");
             an.AddEvent(estado, 1f, "PreparacionEscena");
         }
+        an.AddEvent("BienTotal", 0f, "MostrarVentana", "PantallaVictoria");
+        an.AddEvent("PartidaPerdida", 0f, "MostrarVentana", "PantallaDerrota");
         an.AddEvent("PartidaPerdida", 3f, "Final");
     }
 
@@ -112,13 +114,5 @@ public static class Globos
         globo.feedbackNegativo = Escena.Objeto("FeedbackNegativo", g.transform).Con<Animator>();
         globo.brillos = new[] { Escena.Dibujo(Escena.Objeto("Brillo", g.transform, 0.4f, 0.6f), "brillo") };
         return g;
-    }
-
-    // Stands in for the tutorial clips taking their skip button away as they end.
-    private class FinTutorial : MonoBehaviour
-    {
-        public GameObject boton;
-
-        void OcultarSaltarTutorial() { boton.SetActive(false); }
     }
 }
