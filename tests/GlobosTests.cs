@@ -37,8 +37,7 @@ public class GlobosTests : Prueba
             Assert.True((bool)bueno.feedbackPositivo.parameters["Pop"]);
             Assert.Empty(Globos());                            // the rest pop with it
             Ordenes("esperar 1");
-            EasyFontTextMesh resultado = Objeto("MuestraResultado").GetComponent<EasyFontTextMesh>();
-            if (nivel != 0) Assert.Equal(bueno._texto, resultado.Text);
+            if (nivel != 0) Assert.Equal(bueno._texto, Texto("MuestraResultado"));
             Ordenes("esperar 5");
         }
 
