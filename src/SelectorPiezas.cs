@@ -31,7 +31,7 @@ public class SelectorPiezas : MonoBehaviour {
         if (GameManager.Instance)
         {
             int nivel = GameManager.Instance.Nivel;
-            int dif = DatosJuego.GetDificultad("rompecabezas", 0, nivel, 0);
+            int dif = DatosJuego.GetDificultad("memory", 0, nivel, 0);
 
             if (GameObject.Find("DidacticoManager"))
                 _indice = Mathf.Min(3, nivel * 2 + dif);
