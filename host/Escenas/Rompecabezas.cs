@@ -2,9 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// Stand-in for the "Rompecabezas" scene: DidacticoManager with the model picture and its title, the
-/// piece selector (2, 4, 6 or 9) and a set of turning tiles for each size, on a perspective camera
-/// (3D taps). The sets wait off stage (x = 30); the clip that follows FinElegirNivel brings in the
-/// one whose size the animator's "Piezas" holds and takes the selector away.
+/// piece selector (2, 4, 6 or 9) and a set of turning tiles for each size. An orthographic camera: the
+/// tiles and the selector's buttons have 3D colliders, which DidacticoManager and SelectorPiezas ray
+/// cast along the view; the other buttons are 2D. The sets wait off stage (x = 30); the clip that
+/// follows FinElegirNivel brings in the one whose size the animator's "Piezas" holds and takes the
+/// selector away.
 /// </summary>
 public static class Rompecabezas
 {
@@ -13,7 +15,7 @@ public static class Rompecabezas
 
     public static void Construir()
     {
-        PartesJuego.Construir<SkipTutorial>(false);
+        PartesJuego.Construir<SkipTutorial>(true);
 
         // Built before DidacticoManager, so its Localizator has started when the title is set.
         Localizator titulo = Escena.Traducido("Titulo", null, "", 0, 4.3f);
