@@ -65,6 +65,8 @@ public class RompecabezasTests : Prueba
 
         string salida = Ordenes("tocar BotonVictoria", "esperar 3.5");
         Assert.Contains("[escena] Menu", salida);
+        Ordenes("esperar 4");                                  // the menu's VolverDePuzzle brings the stars in
+        Assert.Equal(estrellas.ToString(), Texto("TextoEstrellas"));
         Assert.Empty(Engine.Errors);
     }
 
