@@ -6,7 +6,8 @@ using UnityEngine;
 /// tiles and the selector's buttons have 3D colliders, which DidacticoManager and SelectorPiezas ray
 /// cast along the view; the other buttons are 2D. The sets wait off stage (x = 30); the clip that
 /// follows FinElegirNivel brings in the one whose size the animator's "Piezas" holds and takes the
-/// selector away.
+/// selector and the skip button (no tutorial here) away; the "End" clip puts the victory screen in
+/// place of the tiles.
 /// </summary>
 public static class Rompecabezas
 {
@@ -50,6 +51,7 @@ public static class Rompecabezas
                 dm.Tiles[t++] = Tile(juegos[j].transform, h * v, i, 5f / h, 5f / v, (i % h + 0.5f) * 5f / h - 2.5f, 2.5f - (i / h + 0.5f) * 5f / v);
         }
 
+        dmObjeto.Con<ClipsJuego>();
         ClipPiezas clip = dmObjeto.Con<ClipPiezas>();
         clip.Juegos = juegos;
         clip.Selector = selector;
@@ -58,6 +60,9 @@ public static class Rompecabezas
         anim.AddEvent("", 1f, "ComprobarTutorial");
         anim.AddEvent("FinElegirNivel", 0.5f, "PrepararPuzle");
         anim.AddEvent("FinElegirNivel", 0.5f, "MostrarPiezas");
+        anim.AddEvent("FinElegirNivel", 0.5f, "OcultarObjeto", "BotonSaltarTutorial");
+        foreach (GameObject juego in juegos) anim.AddEvent("End", 0.5f, "OcultarObjeto", juego.name);
+        anim.AddEvent("End", 0.5f, "MostrarVentana", "PantallaVictoria");
     }
 
     static void BotonSelector(string nombre, Transform padre, float x)
