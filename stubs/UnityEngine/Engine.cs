@@ -472,7 +472,7 @@ namespace UnityEngine
         {
             GameObject src = original as GameObject ?? (original as Component).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            List<Component> copias = new List<Component>();
+            List<KeyValuePair<Component, Component>> copias = new List<KeyValuePair<Component, Component>>();
             GameObject copia = CopyTree(src, map, copias);
             copia.name = src.name + "(Clone)";
             if (parent != null)
@@ -482,17 +482,14 @@ namespace UnityEngine
                 copia.transform.localPosition = src.transform.position;
                 copia.transform.localScale = src.transform.lossyScale;
             }
-            foreach (Component c in copias)
-            {
-                Component origen = map.First(p => ReferenceEquals(p.Value, c)).Key as Component;
-                if (c.GetType().Assembly != typeof(Engine).Assembly) CopyFields(origen, c, map);
-            }
+            foreach (KeyValuePair<Component, Component> par in copias)
+                if (par.Value.GetType().Assembly != typeof(Engine).Assembly) CopyFields(par.Key, par.Value, map);
             if (!s_building && InScene(copia) && copia.activeInHierarchy)
                 foreach (Component c in copia.GetComponentsInChildren<Component>()) Wake(c);
             return original is GameObject ? copia as T : map[original] as T;
         }
 
-        private static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, List<Component> copias)
+        private static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> copias)
         {
             GameObject go = new GameObject(src.name);
             map[src] = go;
@@ -520,7 +517,7 @@ namespace UnityEngine
                 nuevo.gameObjectField = go;
                 go.components.Add(nuevo);
                 map[c] = nuevo;
-                copias.Add(nuevo);
+                copias.Add(new KeyValuePair<Component, Component>(c, nuevo));
             }
             foreach (Transform hijo in src.transform.children.ToArray())
             {
