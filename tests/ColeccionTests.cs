@@ -146,7 +146,7 @@ public class ColeccionTests : Prueba
         Assert.Equal(20 + ganadas, DatosJuego.Estrellas);
         Assert.False(DatosJuego.GetJugado(3));                  // from the album: no game marked played
 
-        string vuelta = Ordenes("tocar BotonVictoria", "esperar 3.2"); // the interstitial stops time for 2 s
+        string vuelta = Ordenes("tocar 0 -1.5", "esperar 3.2");       // BotonVictoria; the interstitial stops time for 2 s
         Assert.Contains("[anuncio] intersticial mostrado", vuelta);
         Assert.Contains("[escena] Coleccion", vuelta);
         Assert.Equal("20", Objeto("MarcoEstrellas").GetComponentInChildren<EasyFontTextMesh>().Text);

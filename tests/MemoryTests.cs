@@ -50,7 +50,7 @@ public class MemoryTests : Prueba
         Assert.Equal("10", Texto("NumeroEstrellas"));
         Assert.True(DatosJuego.GetJugado(5));
 
-        Ordenes("tocar BotonVictoria", "esperar 3.5");
+        Ordenes("tocar 0 -1.5", "esperar 3.5");            // BotonVictoria, in the window brought in
         Assert.Equal("Menu", Engine.ActiveSceneName);
         Assert.Empty(Engine.Errors);
     }
@@ -76,7 +76,7 @@ public class MemoryTests : Prueba
         TocarParejas();
         Assert.Equal("10", Texto("NumeroEstrellas"));
         Assert.False(DatosJuego.GetJugado(5));
-        Ordenes("tocar BotonVictoria", "esperar 3.5");
+        Ordenes("tocar 0 -1.5", "esperar 3.5");            // BotonVictoria, in the window brought in
         Assert.Equal("Coleccion", Engine.ActiveSceneName);
         Assert.Empty(Engine.Errors);
     }

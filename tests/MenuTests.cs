@@ -152,7 +152,7 @@ public class MenuTests : Prueba
         Ordenes("tocar BotonPlay", "esperar 2");
         Assert.Equal(20f, Camera.main.transform.position.x, 2);
         Assert.Equal("Farm", Texto("TituloEscenario"));
-        Ordenes("arrastrar 7 2 -7 2 8", "esperar 2");
+        Ordenes("arrastrar 27 2 13 2 1", "esperar 2");
         Assert.Equal("School", Texto("TituloEscenario"));
         for (int i = 0; i < 4; i++) Ordenes("tocar flecha-derecha", "esperar 2");
         Assert.Equal("Jungle", Texto("TituloEscenario"));

@@ -44,7 +44,7 @@ public class PuzzleTests : Prueba
         Assert.True(DatosJuego.GetJugado(3));
         Assert.Equal(10, DatosJuego.Estrellas);
 
-        Assert.Contains("[escena] Menu", Ordenes("tocar BotonVictoria", "esperar 4"));
+        Assert.Contains("[escena] Menu", Ordenes("tocar 0 -1.5", "esperar 4"));
         Ordenes("esperar 3");                                            // VolverDePuzzle hands the stars over
         Assert.Equal(1, GameManager.Instance.Escenario);
         Assert.Equal("10", GameObject.Find("TextoEstrellas").GetComponent<EasyFontTextMesh>().Text);

@@ -63,7 +63,7 @@ public class RelojTests : Prueba
         Assert.Equal(8, DatosJuego.Estrellas);
         Assert.True(DatosJuego.GetJugado(2));
         Assert.Equal(2, DatosJuego.GetDificultad("reloj", 0, 1));
-        Assert.Contains("[escena] Menu", Ordenes("tocar BotonVictoria", "esperar 3.5"));     // after the ad
+        Assert.Contains("[escena] Menu", Ordenes("tocar 0 -1.5", "esperar 3.5"));     // BotonVictoria; after the ad
         Ordenes("esperar 3");
         Assert.Equal("8", Anfitrion.Buscar("TextoEstrellas").GetComponent<EasyFontTextMesh>().Text);
         Assert.Empty(Engine.Errors);

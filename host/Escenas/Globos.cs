@@ -64,8 +64,8 @@ public static class Globos
         an.AddEvent("MostrarTutorial", 8.5f, "PreparacionEscena");
         foreach (string estado in new[] { "GlobosTutorialColores", "GlobosTutorialConteo", "GlobosTutorialCuentas" })
         {
-            an.AddEvent(estado, 0.5f, "OcultarObjeto", "BotonSaltarTutorial");
-            an.AddEvent(estado, 0.5f, "PlaySilbato");
+            an.AddEvent(estado, 0.95f, "OcultarObjeto", "BotonSaltarTutorial");
+            an.AddEvent(estado, 0.95f, "PlaySilbato");
             an.AddEvent(estado, 1f, "PreparacionEscena");
         }
         an.AddEvent("BienTotal", 0f, "MostrarVentana", "PantallaVictoria");

@@ -4,8 +4,9 @@ using UnityEngine;
 /// Stand-in for the "Memory" scene: MemoryManager with its clip events, the buddy, the board
 /// (MemoryPuzzle) and the tile prefab, the picture pairs (fruits, instruments) with their backs,
 /// the operations of levels 1 and 2, and the piece selector of the album mode, waiting below the
-/// screen. An orthographic camera: the tiles and the selector's buttons have 3D colliders, which
-/// MemoryManager and SelectorPiezas ray cast along the view; the other buttons are 2D.
+/// screen until ElegirNivel brings it in (FinElegirNivel takes it away). An orthographic camera:
+/// the tiles and the selector's buttons have 3D colliders, which MemoryManager and SelectorPiezas
+/// ray cast along the view; the other buttons are 2D. BienTotal brings the victory screen in.
 /// </summary>
 public static class Memory
 {
@@ -30,7 +31,11 @@ public static class Memory
         Animator anim = go.Con<Animator>();
         anim.AddEvent("", 1.5f, "ComprobarTutorial");
         anim.AddEvent("InicioEscenaSinSeleccion", 1f, "PrepararPuzle");
+        anim.AddEvent("ElegirNivel", 0f, "MostrarVentana", "SelectorPiezas");
+        anim.AddEvent("FinElegirNivel", 0f, "OcultarObjeto", "SelectorPiezas");
         anim.AddEvent("FinElegirNivel", 1f, "PrepararPuzle");
+        anim.AddEvent("BienTotal", 0f, "MostrarVentana", "PantallaVictoria");
+        go.Con<ClipsJuego>();
         MemoryManager mm = go.Con<MemoryManager>();
         mm.nombreAnaliticas = "Memory";
         mm._mascaraTiles = 1 << CapaTiles;

@@ -30,7 +30,7 @@ public static class Menu
     public static void Construir()
     {
         Camera camara = Escena.Camara(true);
-        camara.gameObject.Con<TouchCamera>();
+        camara.gameObject.Con<TouchCamera>().maxSpeed = 20;   // a swipe across the screen (17.8 units) in a second
         Escena.Entrada();
 
         // HUD, which follows the camera: the stage view's controls, the star frame, the cards, the

@@ -3,11 +3,11 @@ using UnityEngine;
 /// <summary>
 /// Stand-in for the "Mosaico" scene: the album's picture puzzle. The shared game parts with a
 /// perspective camera (taps and drags are 3D ray casts), MosaicoManager with the clip events of its
-/// intro (ComprobarTutorial shows the piece selector) and of FinElegirNivel (PrepararPuzle), the
-/// walking buddy, the piece selector (2 x 2 up to 7 x 7) on the right, the sample picture on the
-/// left, and the tile prefab on the tile layer. MosaicoPuzzle lies 7.52 in front of the camera, the
-/// depth at which MosaicoManager turns the pointer into a world point, so a dragged tile stays under
-/// the pointer. The victory and leave buttons go back to the album, the only way in; the pause window
+/// intro (ComprobarTutorial shows the piece selector), of FinElegirNivel (PrepararPuzle) and of the
+/// win (the victory screen comes in through ClipsJuego), the walking buddy, the piece selector
+/// (2 x 2 up to 7 x 7) on the right, the sample picture on the left, and the tile prefab on the tile
+/// layer. MosaicoPuzzle lies 7.52 in front of the camera, the depth at which MosaicoManager turns
+/// the pointer into a world point, so a dragged tile stays under the pointer. The victory and leave buttons go back to the album, the only way in; the pause window
 /// waits lower than the shared one, where the camera's ray still reaches its buttons.
 /// </summary>
 public static class Mosaico
@@ -37,6 +37,8 @@ public static class Mosaico
         Animator animador = gestor.Con<Animator>();
         animador.AddEvent("", 1.5f, "ComprobarTutorial");
         animador.AddEvent("FinElegirNivel", 1f, "PrepararPuzle");
+        animador.AddEvent("BienTotal", 0f, "MostrarVentana", "PantallaVictoria");
+        gestor.Con<ClipsJuego>();
 
         GameObject buddy = Escena.Objeto("BuddyInicio", null, -8.5f, -3);
         Escena.Dibujo(buddy, "Buddy");

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Stand-in for the "Puzzle" scene: five silhouettes in a row with their shadows and names, five
 /// pieces below them (2D colliders on the piece layer) and PuzzleManager with the picture sets of
-/// the four stages. Names: Silueta1..5, Sombra1..5, Nombre1..5, Pieza1..5, in ElementosPuzzle order.
+/// the four stages; PuzzleConseguido brings the victory screen in (ClipsJuego). Names: Silueta1..5,
+/// Sombra1..5, Nombre1..5, Pieza1..5, in ElementosPuzzle order.
 /// </summary>
 public static class Puzzle
 {
@@ -22,7 +23,9 @@ public static class Puzzle
         GameObject pmObjeto = Escena.Objeto("PuzzleManager");
         Animator anim = pmObjeto.Con<Animator>();
         anim.AddEvent("", 0.5f, "PlayWhoses");
+        anim.AddEvent("PuzzleConseguido", 0f, "MostrarVentana", "PantallaVictoria");
         anim.AddEvent("PuzzleConseguido", 8f, "Final");
+        pmObjeto.Con<ClipsJuego>();
         PuzzleManager pm = pmObjeto.Con<PuzzleManager>();
         pm.nombreAnaliticas = "Puzzle";
         pm.AyudaPrecisionNivel = Precision;

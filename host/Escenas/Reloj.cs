@@ -5,7 +5,8 @@ using UnityEngine;
 /// stages) runs out. RelojManager with its animator, the clock and the metronome with their
 /// backgrounds, the operation sign (OperacionText, centro, ladoder, ladoizq, IndicadorColor), the
 /// count shown inside the clock (MuestraContar), four answer balloons (ResultadoReloj, layer 10)
-/// over their four positions, and the parts every game shares. One parameter set a level:
+/// over their four positions, and the parts every game shares, with the victory and defeat windows
+/// and the skip button's end (ClipsJuego). One parameter set a level:
 /// parametrosA for the clock, parametrosB for the metronome.
 /// </summary>
 public static class Reloj
@@ -26,10 +27,14 @@ public static class Reloj
         // ComprobarTutorial plays the tutorial's end (from 90%): its last events start the game.
         foreach (string tutorial in new[] { "GlobosTutorialConteo", "GlobosTutorialCuentas" })
         {
+            anim.AddEvent(tutorial, 4.5f, "OcultarObjeto", "BotonSaltarTutorial");
             anim.AddEvent(tutorial, 4.5f, "PlaySilbato");
             anim.AddEvent(tutorial, 5f, "PreparacionEscena");
         }
+        anim.AddEvent("BienTotal", 0f, "MostrarVentana", "PantallaVictoria");
+        anim.AddEvent("PartidaPerdida", 0f, "MostrarVentana", "PantallaDerrota");
         anim.AddEvent("PartidaPerdida", 3f, "Final");
+        manager.Con<ClipsJuego>();
         RelojManager rm = manager.Con<RelojManager>();
         rm.nombreAnaliticas = "Reloj";
         rm._mascaraGlobos = 1 << CapaGlobos;
