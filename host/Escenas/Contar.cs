@@ -55,18 +55,11 @@ public static class Contar
         animador.AddEvent("MostrarTutorial", 2f, "ActualizarContadorTutorial");
         animador.AddEvent("MostrarTutorial", 2.5f, "AnimarMamasPajaro");
         animador.AddEvent("MostrarTutorial", 4f, "OcultarNidos");
-        FinTutorial(animador, "MostrarTutorial", 5f);
-        for (int t = 0; t < 3; t++) FinTutorial(animador, "TutorialEscenario" + t, 0f);
+        PartesJuego.FinTutorial(animador, "MostrarTutorial", 5f, 5f);
+        for (int t = 0; t < 3; t++) PartesJuego.FinTutorial(animador, "TutorialEscenario" + t, 0f, 0f);
         animador.AddEvent("BienTotal", 0f, "MostrarVentana", "PantallaVictoria");
         animador.AddEvent("PartidaPerdida", 0f, "MostrarVentana", "PantallaDerrota");
         animador.AddEvent("PartidaPerdida", 4f, "Final");
-    }
-
-    private static void FinTutorial(Animator animador, string clip, float segundos)
-    {
-        animador.AddEvent(clip, segundos, "PlaySilbato");
-        animador.AddEvent(clip, segundos, "OcultarObjeto", "BotonSaltarTutorial");
-        animador.AddEvent(clip, segundos, "PreparacionEscena");
     }
 
     // Level 0 counts, levels 1 and 2 add; six difficulties each, sums kept at 12 or less.

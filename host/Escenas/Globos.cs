@@ -59,15 +59,9 @@ public static class Globos
         Animator an = Escena.Animador(go);
         an.AddEvent("", 0.5f, "PlayWhoses");
         an.AddEvent("", 1f, "ComprobarTutorial");
-        an.AddEvent("MostrarTutorial", 8f, "OcultarObjeto", "BotonSaltarTutorial");
-        an.AddEvent("MostrarTutorial", 8f, "PlaySilbato");
-        an.AddEvent("MostrarTutorial", 8.5f, "PreparacionEscena");
+        PartesJuego.FinTutorial(an, "MostrarTutorial", 8f, 8.5f);
         foreach (string estado in new[] { "GlobosTutorialColores", "GlobosTutorialConteo", "GlobosTutorialCuentas" })
-        {
-            an.AddEvent(estado, 0.95f, "OcultarObjeto", "BotonSaltarTutorial");
-            an.AddEvent(estado, 0.95f, "PlaySilbato");
-            an.AddEvent(estado, 1f, "PreparacionEscena");
-        }
+            PartesJuego.FinTutorial(an, estado, 0.95f, 1f);
         an.AddEvent("BienTotal", 0f, "MostrarVentana", "PantallaVictoria");
         an.AddEvent("PartidaPerdida", 0f, "MostrarVentana", "PantallaDerrota");
         an.AddEvent("PartidaPerdida", 3f, "Final");

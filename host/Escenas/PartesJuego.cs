@@ -64,6 +64,17 @@ public class PartesJuego
         return j;
     }
 
+    /// <summary>
+    /// The events that end a tutorial clip: the whistle and the skip button's leaving (ClipsJuego)
+    /// at silbato seconds, the game's start (PreparacionEscena) at juego seconds.
+    /// </summary>
+    public static void FinTutorial(Animator animador, string clip, float silbato, float juego)
+    {
+        animador.AddEvent(clip, silbato, "PlaySilbato");
+        animador.AddEvent(clip, silbato, "OcultarObjeto", "BotonSaltarTutorial");
+        animador.AddEvent(clip, juego, "PreparacionEscena");
+    }
+
     public static T Boton<T>(bool tresD, string nombre, Transform padre, float x, float y) where T : BotonGenerico, new()
     {
         return tresD ? Escena.Boton3D<T>(nombre, padre, x, y) : Escena.Boton<T>(nombre, padre, x, y);

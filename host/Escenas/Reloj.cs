@@ -26,11 +26,7 @@ public static class Reloj
         anim.AddEvent("", 1f, "ComprobarTutorial");
         // ComprobarTutorial plays the tutorial's end (from 90%): its last events start the game.
         foreach (string tutorial in new[] { "GlobosTutorialConteo", "GlobosTutorialCuentas" })
-        {
-            anim.AddEvent(tutorial, 4.5f, "OcultarObjeto", "BotonSaltarTutorial");
-            anim.AddEvent(tutorial, 4.5f, "PlaySilbato");
-            anim.AddEvent(tutorial, 5f, "PreparacionEscena");
-        }
+            PartesJuego.FinTutorial(anim, tutorial, 4.5f, 5f);
         anim.AddEvent("BienTotal", 0f, "MostrarVentana", "PantallaVictoria");
         anim.AddEvent("PartidaPerdida", 0f, "MostrarVentana", "PantallaDerrota");
         anim.AddEvent("PartidaPerdida", 3f, "Final");
