@@ -7,8 +7,9 @@ using UnityEngine;
 /// win (the victory screen comes in through ClipsJuego), the walking buddy, the piece selector
 /// (2 x 2 up to 7 x 7) on the right, the sample picture on the left, and the tile prefab on the tile
 /// layer. MosaicoPuzzle lies 7.52 in front of the camera, the depth at which MosaicoManager turns
-/// the pointer into a world point, so a dragged tile stays under the pointer. The victory and leave buttons go back to the album, the only way in; the pause window
-/// waits lower than the shared one, where the camera's ray still reaches its buttons.
+/// the pointer into a world point, so a dragged tile stays under the pointer. The victory and leave
+/// buttons go back to the album, the only way in; the pause window waits lower than the shared one,
+/// where the camera's ray still reaches its buttons.
 /// </summary>
 public static class Mosaico
 {
