@@ -103,16 +103,18 @@ public class Album : MonoBehaviour
             {
                 // Chained turns go on before the manager is told, so the buttons only reappear
                 // once the last turn ends.
-                if (paginasAPasar > 0)
+                // Extra turns that the album has no pages for are dropped.
+                if (paginasAPasar > 0 && _pagina + 2 < _hojas.Length)
                 {
                     paginasAPasar--;
                     PasarPagina(1);
                 }
                 else
                 {
-                    // Last page means no further pair: with 5 sheets _pagina stops at 4, and 4 >=
-                    // 4.
-                    _manager.FinPasarPagina(_pagina == 0, _pagina >= _hojas.Length - 1);
+                    paginasAPasar = 0;
+                    // Last page means no further pair, as PasarPagina refuses a forward turn: with
+                    // 5 sheets _pagina stops at 4, and 4 + 2 >= 5; with 4 sheets at 2.
+                    _manager.FinPasarPagina(_pagina == 0, _pagina + 2 >= _hojas.Length);
                 }
             }
         }

@@ -8,7 +8,8 @@ public class BotonAbandonar : BotonGenerico {
 
 	protected override bool ProcesarPulsacion()
 	{
-		// Quitamos la pausa
+		// Quitamos la pausa, también la que aún no había parado el tiempo
+		LevelManager.Instance.CancelInvoke("_pausarFin");
 		Time.timeScale = 1;
 
 		

@@ -247,7 +247,7 @@ public class ContarManager : LevelManager
                     if (_toque.phase == TouchPhase.Began)
                     {                                                
                         // Hacer un raycast con el punto en el que han pulsado y seleccionar el objeto que hemos tocado
-                        Ray re = Camera.main.ScreenPointToRay(Input.mousePosition);
+                        Ray re = Camera.main.ScreenPointToRay(_toque.position);
                         ComprobarToque(re, _toque.fingerId);
                     }
                 }

@@ -252,7 +252,7 @@ public class GlobosManager : LevelManager {
                 _resultado = numeroElementos.ToString();
                 textoOperacion = _resultado;
 
-                if (_numeroEjercicio > 0 && _resultado == _resultadosAnteriores[_numeroEjercicio - 1]) {
+                if (_counter < 100 && _numeroEjercicio > 0 && _resultado == _resultadosAnteriores[_numeroEjercicio - 1]) {
                     recalcular = true;
                 } else {
                     _muestraContar.NumeroElementos = numeroElementos;

@@ -133,6 +133,9 @@ public class MemoryPuzzleManager : MonoBehaviour
                         {
                             if (flopPanels[0].Content == flopPanels[1].Content)
                             {
+                                // A matched pair stays face up: its cubes take no more taps.
+                                flopPanels[0].GetComponentInChildren<Collider>().enabled = false;
+                                flopPanels[1].GetComponentInChildren<Collider>().enabled = false;
                                 solved++;
                                 if (OnHit != null)
                                 {

@@ -677,7 +677,7 @@ public class MenuManager : MonoBehaviour
                 }
                 // Analytics and the counting explanation reset run only when a new age is
                 // confirmed. Going back or confirming the same age restores the stored number on
-                // screen.
+                // screen, and the level follows the stored age.
                 if (entrada == "PlayEdad" && _gm.Edad != edad)
                 {
                     DatosJuego.ComprobarConteoExplicado = false;
@@ -693,6 +693,7 @@ public class MenuManager : MonoBehaviour
                 }
                 else
                 {
+                    edad = _gm.Edad;
                     _textoEdad.Text = _gm.Edad.ToString();
                 }
 

@@ -300,8 +300,8 @@ public class MosaicoManager : LevelManager {
 	public void FinSeleccionPiezas(int indice){
 		//pasando ventana...
 		_jugando = true;
-		Analitica("Entra", 0, 0);
 		_indiceDimensiones = indice;
+		Analitica("Entra", 0, 0);
 		_animator.SetTrigger("FinElegirNivel");
 		GameObject.Find("BuddyInicio").GetComponent<BuddyAnimations>().BuddyVolver();
 		PlaySilbato();

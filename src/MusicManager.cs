@@ -88,9 +88,9 @@ public class MusicManager : MonoBehaviour
     void MusicIn(AudioSource newMusic, bool sincronizado = false, bool inmediato = false)
     {
         if (_sonido == 0) return;
-        // Drops any pending PlayPostVictory or ResetCoco, so a track chosen now is not replaced
-        // later by a queued post-victory track.
-        CancelInvoke();
+        // Drops any pending PlayPostVictory, so a track chosen now is not replaced later by a
+        // queued post-victory track.
+        CancelInvoke(nameof(PlayPostVictory));
         float tiempoasinc = 0;
         if (current)
         {

@@ -170,8 +170,9 @@ public class TouchCamera : MonoBehaviour {
 		// Movimiento automático
 		if (active)
 		{
-			// Movimiento al objetivo dado
+			// Movimiento al objetivo dado, en lugar de uno anterior que siga en marcha
 			this.lastSpeed = 0;
+			StopAllCoroutines();
 			StartCoroutine(GoToPosition(targetPosition));
 		}
 	}

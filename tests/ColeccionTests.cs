@@ -94,6 +94,16 @@ public class ColeccionTests : Prueba
         Assert.NotNull(Objeto("Hoja3"));
         Assert.Contains("[escena] Memory", Ordenes("tocar FichaMemory", "esperar 1.2"));
         Assert.Equal("DorsoMemory", GameManager.Instance.TemaColeccion.name);
+
+        GameManager.Instance.PaginasAPasar = 2;                 // more turns than the album has pages
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Coleccion");
+        Ordenes("esperar 4.5");
+        Assert.NotNull(Objeto("Hoja3"));
+        Assert.True(Visible("BotonAtras"));
+        Assert.False(Visible("BotonAdelante"));
+        Ordenes("tocar BotonAtras", "esperar 2.5");             // and no turn left over follows this one
+        Assert.NotNull(Objeto("Hoja1"));
+        Assert.Null(Objeto("Hoja3"));
     }
 
     [Theory]

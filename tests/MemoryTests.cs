@@ -82,6 +82,17 @@ public class MemoryTests : Prueba
     }
 
     [Fact]
+    public void Abandonar_NadaMasPausarVuelveAlMenu()
+    {
+        EntrarEnJuego("Memory", 0, 1, 5);
+        Engine.Wait(3f);
+        string salida = Ordenes("tocar BotonPausa", "esperar 0.2", "tocar BotonAbandonar", "esperar 1.5");
+        Assert.Contains("resultado=Abandona", salida);
+        Assert.Contains("[escena] Menu", salida);           // the pause's half second does not stop the time after
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void IndicarDestape_DistintasSeTapanTrasMedioSegundoOAlTercerToque()
     {
         EntrarEnJuego("Memory", 0, 1, 5);
@@ -180,7 +191,14 @@ public class MemoryTests : Prueba
             Assert.Equal(0f, ordenados[2].transform.eulerAngles.y);
             Assert.Equal(0, aciertos);
 
-            foreach (MemoryPuzzlePanel p in ordenados) Tocar(p);
+            Tocar(ordenados[0]);
+            Tocar(ordenados[1]);
+            Tocar(ordenados[0]);                               // a matched pair takes no more taps
+            Tocar(ordenados[1]);
+            Engine.Wait(0.6f);
+            Assert.Equal(1, aciertos);
+            Assert.Equal(180f, ordenados[0].transform.eulerAngles.y);
+            foreach (MemoryPuzzlePanel p in ordenados.Skip(2)) Tocar(p);
             Engine.Wait(0.3f);
             Assert.Equal(3, aciertos);
             Assert.Equal(1, resueltos);

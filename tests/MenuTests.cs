@@ -94,8 +94,9 @@ public class MenuTests : Prueba
         }
         mm.EntradaMenu("cambiarNivel");
         Assert.True(Anfitrion.Buscar("BotonAtrasEdad").GetComponent<CircleCollider2D>().enabled);
-        Ordenes("tocar BotonAtrasEdad");
+        Ordenes("tocar EdadBorrar", "tocar Edad5", "tocar BotonAtrasEdad");
         Assert.Equal(8, DatosJuego.Edad);
+        Assert.Equal(2, DatosJuego.Nivel);                      // the discarded 5 sets no level
         Assert.Equal("8", Texto("TextoNumeroAnos"));
     }
 
@@ -154,6 +155,10 @@ public class MenuTests : Prueba
         Assert.Equal("Farm", Texto("TituloEscenario"));
         Ordenes("arrastrar 27 2 13 2 1", "esperar 2");
         Assert.Equal("School", Texto("TituloEscenario"));
+        MenuManager.Instance.MoverAEscenario(0);                // a second move before the first ends: the last one wins
+        MenuManager.Instance.MoverAEscenario(2);
+        Ordenes("esperar 3");
+        Assert.Equal(20f + 2 * (10 * 1280f / 720f + 4), Camera.main.transform.position.x, 2);
         for (int i = 0; i < 4; i++) Ordenes("tocar flecha-derecha", "esperar 2");
         Assert.Equal("Jungle", Texto("TituloEscenario"));
         Assert.Equal(4, GameManager.Instance.Escenario);
@@ -344,6 +349,17 @@ public class MenuTests : Prueba
         }
         Assert.Equal(2, Salida.ToString().Split("[anuncio] intersticial mostrado").Length - 1);
         Assert.Equal(2, Salida.ToString().Split("[anuncio] intersticial cerrado").Length - 1);
+    }
+
+    [Fact]
+    public void Tambor_VuelveASonarAunqueLaMusicaCambieJustoTrasElCoco()
+    {
+        EnMenu(7, 1);
+        for (int i = 0; i < 300 && !Salida.ToString().Contains("[sonido] CocoExplosion"); i++) Engine.Frame();
+        Assert.Contains("[musica] SelectionMusic0", Ordenes("tocar BotonPlay"));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+        Ordenes("esperar 6");                                   // the drum sounds 5 s into the menu
+        Assert.Equal(2, Salida.ToString().Split("[sonido] CocoExplosion").Length - 1);
     }
 
     private static float X(string nombre) { return Anfitrion.Buscar(nombre).transform.position.x; }
