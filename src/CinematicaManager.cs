@@ -122,7 +122,7 @@ public class CinematicaManager : MonoBehaviour {
 		_dan.GetComponent<Animator> ().Play ("BuddySalto", 0, 0.65f);
 	}
 
-	public void DesaActivarMalos()
+	public void DesactivarMalos()
 	{
 		_ray.GetComponent<Animator> ().enabled = false;
 		_leo.GetComponent<Animator> ().enabled = false;

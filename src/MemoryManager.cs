@@ -245,8 +245,8 @@ public class MemoryManager : LevelManager
             {
                 _mm.PlayAcierto();
                 _parejasRestantes--;
-                _anteriorDestapado.Resuselto();
-                _actualDestapado.Resuselto();
+                _anteriorDestapado.Resuelto();
+                _actualDestapado.Resuelto();
 
                 if (_parejasRestantes == 0)
                 {

@@ -193,7 +193,7 @@ public class MemoryTile : MonoBehaviour
 	}
 
 	// Indicamos que el tile está resuelto
-	public void Resuselto()
+	public void Resuelto()
 	{
 		_estado = EstadoTile.Resuelto;
 		_tickVerde.SetTrigger("Pop");

@@ -22,7 +22,7 @@ public static class Cinematica
         linea.AddEvent("", 2f, "SonarSilbato");
         linea.AddEvent("", 3f, "ActivarMalos");
         linea.AddEvent("", 5f, "CaerCoco", 1);
-        linea.AddEvent("", 6f, "DesaActivarMalos");
+        linea.AddEvent("", 6f, "DesactivarMalos");
         linea.AddEvent("", 8f, "DesactivarAnimalesBuddy");
         linea.AddEvent("", 9f, "CargarMenu");
 
