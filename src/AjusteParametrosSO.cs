@@ -122,11 +122,11 @@ public class AjusteParametrosSO : ScriptableObject
 
             // The dividend is built as a product, so the division is always exact. For example, 3
             // and 4 show "12 : 3" with result 4.
-            int operando3b = operando1 * operando2;
+            int dividendo = operando1 * operando2;
             if (espacios)
-                operacion = operando3b.ToString() + " : " + operando1.ToString();
+                operacion = dividendo.ToString() + " : " + operando1.ToString();
             else
-                operacion = operando3b.ToString() + ":" + operando1.ToString();
+                operacion = dividendo.ToString() + ":" + operando1.ToString();
             resultado = operando2;
         }
         else if (tipoOperacion == TipoOperacion.resta)

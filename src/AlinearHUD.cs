@@ -13,14 +13,14 @@ public class AlinearHUD : MonoBehaviour {
 		if (Izquierda)
 			direccion = -1;
 
-		// Calculamos la altura de la pantalla en mundo
+		// Calculamos la mitad del ancho de la pantalla en mundo
 		Camera cam = Camera.main;
 		float aspect= cam.aspect;
-		float alturaPantalla = aspect * cam.orthographicSize;
+		float mitadAnchoPantalla = aspect * cam.orthographicSize;
 		
 		// Alinear hud al centro
 		Vector3 posHud = this.transform.position;
-		posHud.x =  (alturaPantalla - Distancia) * direccion;
+		posHud.x =  (mitadAnchoPantalla - Distancia) * direccion;
 		this.transform.position = posHud;
 
 

@@ -247,8 +247,8 @@ public class ContarManager : LevelManager
                     if (_toque.phase == TouchPhase.Began)
                     {                                                
                         // Hacer un raycast con el punto en el que han pulsado y seleccionar el objeto que hemos tocado
-                        Ray re = Camera.main.ScreenPointToRay(_toque.position);
-                        ComprobarToque(re, _toque.fingerId);
+                        Ray rayo = Camera.main.ScreenPointToRay(_toque.position);
+                        ComprobarToque(rayo, _toque.fingerId);
                     }
                 }
 
@@ -256,8 +256,8 @@ public class ContarManager : LevelManager
                 // En el caso del ratón, no hay un identificador de dedo, asignamos el 0
                 if (Input.GetMouseButtonDown(0) && _dedoActual < 0)
                 {
-                    Ray re = Camera.main.ScreenPointToRay(Input.mousePosition);
-                    ComprobarToque(re, 0);
+                    Ray rayo = Camera.main.ScreenPointToRay(Input.mousePosition);
+                    ComprobarToque(rayo, 0);
                 }
 
             }

@@ -294,8 +294,8 @@ public class GameManager : MonoBehaviour {
 
 	public CategoriaSO Sorteo(int tematica)
 	{
-		CategoriaSO variante = Categorias [Mathf.Max (0, Mathf.Min (2, tematica))];
-		return variante.Sorteo ();
+		CategoriaSO categoria = Categorias [Mathf.Max (0, Mathf.Min (2, tematica))];
+		return categoria.Sorteo ();
 	}
 
     public ColorJuego[] SorteoColores()

@@ -259,14 +259,14 @@ public class GlobosManager : LevelManager {
 
                     int[] posiciones = Sorteos.SorteoPosiciones(_globosVisibles);
 
-                    int[] sorteo = new int[] { 0, 1, 2, 10, 4, 5 };
-                    int temp = 0;
+                    int[] desfases = new int[] { 0, 1, 2, 10, 4, 5 };
+                    int modificador = 0;
                     for (int i = 0; i < _globosVisibles; i++) {
 
-                        int s = sorteo[i];
+                        int desfase = desfases[i];
 
-                        temp = (numeroElementos <= s || Random.value > 0.5f) ? s : -s;
-                        cantidadLeida[posiciones[i]] = (numeroElementos + temp).ToString();
+                        modificador = (numeroElementos <= desfase || Random.value > 0.5f) ? desfase : -desfase;
+                        cantidadLeida[posiciones[i]] = (numeroElementos + modificador).ToString();
                     }
 
                     if (_globosVisibles > 3) {
@@ -292,14 +292,14 @@ public class GlobosManager : LevelManager {
 
                     int[] posiciones = Sorteos.SorteoPosiciones(_globosVisibles);
 
-                    int[] sorteo = new int[] { 0, 1, 10, 5, 11, 2 };
-                    int temp = 0;
+                    int[] desfases = new int[] { 0, 1, 10, 5, 11, 2 };
+                    int modificador = 0;
                     for (int i = 0; i < _globosVisibles; i++) {
 
-                        int s = sorteo[i];
+                        int desfase = desfases[i];
 
-                        temp = (operacionResuelta <= s || Random.value > 0.5f) ? s : -s;
-                        cantidadLeida[posiciones[i]] = (operacionResuelta + temp).ToString();
+                        modificador = (operacionResuelta <= desfase || Random.value > 0.5f) ? desfase : -desfase;
+                        cantidadLeida[posiciones[i]] = (operacionResuelta + modificador).ToString();
                     }
                 }
             }

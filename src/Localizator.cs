@@ -110,18 +110,18 @@ public class Localizator : MonoBehaviour
 
 
 
-            bool correlaTextos = false;
+            bool entreComillas = false;
             // A key wrapped in double quotes is looked up without the quotes, and the quotes are
             // put back around the translation.
             if (cadena != null && cadena.Length >= 2 && cadena.Substring(0, 1) == "\"" && cadena.Substring(cadena.Length - 1, 1) == "\"")
             {
                 cadena = cadena.Substring(1, cadena.Length - 2);
-                correlaTextos = true;
+                entreComillas = true;
             }
 
             string texto = _gm.Localizar(cadena);
 
-            if (correlaTextos)
+            if (entreComillas)
                 texto = "\"" + texto + "\"";
 
             _eftm.Text = texto; //que el texto sea el de la cadena localizada en el idioma que se tiene configurado

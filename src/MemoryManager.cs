@@ -316,7 +316,7 @@ public class MemoryManager : LevelManager
         Transform _padre = GameObject.Find("MemoryPuzzle").transform;
 
         VarianteSO[] listaImagenes = null;
-        Sprite _front = null;
+        Sprite _dorso = null;
         // Only eight shuffled positions are drawn; they are used only for the sums, which always
         // have eight tiles.
         int[] _posiciones = Sorteos.SorteoPosiciones(8);
@@ -324,17 +324,17 @@ public class MemoryManager : LevelManager
         if (tipoMemory == TiposMemory.parejas)
         {
             listaImagenes = _gm.Puzles.SorteoMemory(_parejasRestantes).Variantes;
-            _front = _gm.TemaColeccion;
+            _dorso = _gm.TemaColeccion;
         }
         else if (tipoMemory == TiposMemory.frutas)
         {
             listaImagenes = parejaEjercicio[0].Sorteo().Variantes;
-            _front = reversoEjercicio[0];
+            _dorso = reversoEjercicio[0];
         }
         else if (tipoMemory == TiposMemory.instrumentos)
         {
             listaImagenes = parejaEjercicio[1].Sorteo().Variantes;
-            _front = reversoEjercicio[1];
+            _dorso = reversoEjercicio[1];
         }
 
         int c = 0;
@@ -360,7 +360,7 @@ public class MemoryManager : LevelManager
                 {
                     // Pictures are taken in the order given by the picked set, one per tile, so
                     // listaImagenes must hold at least one entry per tile.
-                    _tile.ColocacionInicial(new Vector3(_xPos, _yPos, -1), 12, listaImagenes[c], _front);
+                    _tile.ColocacionInicial(new Vector3(_xPos, _yPos, -1), 12, listaImagenes[c], _dorso);
                 }
 
                 _tiles[c] = _tile;

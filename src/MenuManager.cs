@@ -895,34 +895,34 @@ public class MenuManager : MonoBehaviour
         // Estado de los cromos de la colección
         // Buscamos y actualizamos todos los objetos pertinentes de la típica manera poco elegante
         GameObject[] ElementosBasicos = GameObject.FindGameObjectsWithTag("ElementosBasicos");
-        foreach (GameObject FichaCromoBono in ElementosBasicos)
+        foreach (GameObject elemento in ElementosBasicos)
         {
-            if (FichaCromoBono.GetComponent<MeshRenderer>())
+            if (elemento.GetComponent<MeshRenderer>())
             {
-                FichaCromoBono.GetComponent<MeshRenderer>().enabled = (_gm.Nivel == 0);
+                elemento.GetComponent<MeshRenderer>().enabled = (_gm.Nivel == 0);
             }
-            if (FichaCromoBono.GetComponent<SpriteRenderer>())
+            if (elemento.GetComponent<SpriteRenderer>())
             {
-                FichaCromoBono.GetComponent<SpriteRenderer>().enabled = (_gm.Nivel == 0);
+                elemento.GetComponent<SpriteRenderer>().enabled = (_gm.Nivel == 0);
             }
         }
 
         // Estado de los cromos de la colección
         // Buscamos y actualizamos todos los objetos pertinentes de la típica manera poco elegante
         GameObject[] ElementosIntermedios = GameObject.FindGameObjectsWithTag("ElementosIntermedios");
-        foreach (GameObject FichaCromoBono in ElementosIntermedios)
+        foreach (GameObject elemento in ElementosIntermedios)
         {
             // Unlike the basic elements, these tags need a MeshRenderer on every object, or this
             // throws.
-            FichaCromoBono.GetComponent<MeshRenderer>().enabled = (_gm.Nivel == 1);
+            elemento.GetComponent<MeshRenderer>().enabled = (_gm.Nivel == 1);
         }
 
         // Estado de los cromos de la colección
         // Buscamos y actualizamos todos los objetos pertinentes de la típica manera poco elegante
         GameObject[] ElementosDificiles = GameObject.FindGameObjectsWithTag("ElementosDificiles");
-        foreach (GameObject FichaCromoBono in ElementosDificiles)
+        foreach (GameObject elemento in ElementosDificiles)
         {
-            FichaCromoBono.GetComponent<MeshRenderer>().enabled = (_gm.Nivel == 2);
+            elemento.GetComponent<MeshRenderer>().enabled = (_gm.Nivel == 2);
         }
 
     }
@@ -1010,14 +1010,14 @@ public class MenuManager : MonoBehaviour
                 else if (DatosJuego.IndicarNuevoJuegoPendiente > 0)
                 {
                     // Mostramos que hay un nuevo juego en el nuevo escenario si estamos en el mismo escenario donde se desbloqueó el nuevo juego
-                    int escenarioNuevo = DatosJuego.IndicarNuevoJuegoPendiente;
+                    int juegoNuevo = DatosJuego.IndicarNuevoJuegoPendiente;
                     DatosJuego.IndicarNuevoJuegoPendiente = 0;
 
                     // Games are grouped 3 per stage, so game 7 points to stage 7 / 3 = 2; values
                     // of 15 and above are dropped without being shown.
-                    if (escenarioNuevo < 15) // No tenemos escenas apropiadas para más de 15
+                    if (juegoNuevo < 15) // No tenemos escenas apropiadas para más de 15
                     {
-                        int subStage = escenarioNuevo / 3;
+                        int subStage = juegoNuevo / 3;
 
                         Vector3 posIndicadorNuevo = indicadorNuevoJuego.transform.position;
                         posIndicadorNuevo.x = posicionesCamara[subStage];

@@ -311,15 +311,15 @@ public class MosaicoTile : MonoBehaviour {
 	public void Volar(Vector3 _nuevaPosicion){
 		//siempre vienen de soltar, con posición valida o vuelta a la posición estática en una que no es válida, comprueba la nueva posición
 		//si en la nueva posición estática está OK poner el sortingOrder como al empezar a arrastrar (el tercero) porque va en su favor que le des, y si no pos como los posados (el segundo)
-		bool bieninimal = ComprobarPosicion(_nuevaPosicion);
-		int sorting = bieninimal ? 3 : 2;
+		bool enSuCasilla = ComprobarPosicion(_nuevaPosicion);
+		int sorting = enSuCasilla ? 3 : 2;
 		CambiarSorting(sorting);//al volar al final cuando se posa que vuelva a los demás a no taparlos al sobraponerlo
 		_progresoEfecto = 0.0f;
 		
 		_colorInicial = _cara.color;
-		_colorFinal = bieninimal ? Color.white : _nuestroGris;
+		_colorFinal = enSuCasilla ? Color.white : _nuestroGris;
 		
-		_alturaVuelo = bieninimal ? _alturaAterrizaje : _alturaRetorno;
+		_alturaVuelo = enSuCasilla ? _alturaAterrizaje : _alturaRetorno;
 		
 		_posInicial = transform.localPosition;
 		// The previous resting spot is kept so a tile bumped from a solved cell can be sent back

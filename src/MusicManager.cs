@@ -209,19 +209,19 @@ public class MusicManager : MonoBehaviour
     }
     public void PlaySelection(int stage = 0)
     {
-        bool tiempo = false;
+        bool sincronizado = false;
         // Only when a fade has happened once and the current track is a selection track does the
         // new one start in sync with it.
         if (fadeIn)
         {
             foreach (AudioSource m in SelectionMusic)
             {
-                if (current == m) { tiempo = true; }
+                if (current == m) { sincronizado = true; }
             }
         }
         // stage wraps modulo 3, so SelectionMusic needs at least three entries; a negative stage
         // gives a negative index.
-        MusicIn(SelectionMusic[stage % 3], tiempo);
+        MusicIn(SelectionMusic[stage % 3], sincronizado);
     }
 
     public void PlayMenu()

@@ -137,7 +137,7 @@ public class PuzzleManager : LevelManager {
 		int[] valorFormaSprite = new int[5];
 		int[] valorPosicion = new int[5];
 
-		string indicativoColoresElegidos = "-";
+		string indicativoAnimalesElegidos = "-";
 		string indicativoSpritesElegidos = "-";
 		string indicativoPosSpriteElegidos = "-";
 
@@ -149,11 +149,11 @@ public class PuzzleManager : LevelManager {
 			int _valorAuxiliar = Random.Range (1, 7);
 			// Values are kept as "-a-b-" so a Contains check on "-n-" rejects repeats. The string
 			// is never empty, so the second condition is always true.
-			while ((indicativoColoresElegidos.Contains ("-" + _valorAuxiliar.ToString () + "-")) && (indicativoColoresElegidos != "")) {
+			while ((indicativoAnimalesElegidos.Contains ("-" + _valorAuxiliar.ToString () + "-")) && (indicativoAnimalesElegidos != "")) {
 				_valorAuxiliar = Random.Range (1, 7);
 
 			}
-			indicativoColoresElegidos = indicativoColoresElegidos + _valorAuxiliar.ToString() + "-";
+			indicativoAnimalesElegidos = indicativoAnimalesElegidos + _valorAuxiliar.ToString() + "-";
 			valorAnimalSprite [i] = _valorAuxiliar;
 
 		}
@@ -181,7 +181,7 @@ public class PuzzleManager : LevelManager {
 			valorPosicion [i] = _valorAuxiliar;
 
 		}
-		int auxiliarParaControlUtilizarVariableEnForEach = 0;
+		int indiceElemento = 0;
 
 		foreach (ElementoPuzzle Elemento in ElementosPuzzle) {
 			// Escenarios above 2 are shapes, which get a random color. Pictures stay white so
@@ -192,9 +192,9 @@ public class PuzzleManager : LevelManager {
 				ColorAAsignar = _blanco;
 			}
 			Elemento.Sombra.GetComponent<SpriteRenderer> ().color = _negro;
-			SpriteAAsignar = _SpriteElementos[valorAnimalSprite [auxiliarParaControlUtilizarVariableEnForEach]];
-			PosicionAAsignar = PuzzlePosicion [valorPosicion[auxiliarParaControlUtilizarVariableEnForEach]];
-			NombreAAsignar = _nombreElementos [valorAnimalSprite [auxiliarParaControlUtilizarVariableEnForEach]];
+			SpriteAAsignar = _SpriteElementos[valorAnimalSprite [indiceElemento]];
+			PosicionAAsignar = PuzzlePosicion [valorPosicion[indiceElemento]];
+			NombreAAsignar = _nombreElementos [valorAnimalSprite [indiceElemento]];
 
 			Elemento.Elemento.GetComponent<SpriteRenderer> ().sprite = SpriteAAsignar;
 			Elemento.Puzzle.GetComponent<SpriteRenderer> ().sprite = SpriteAAsignar;
@@ -210,12 +210,12 @@ public class PuzzleManager : LevelManager {
 			Elemento.Nombre.GetComponent<Localizator>().Localizar(NombreAAsignar);
 
 			// The first piece is also copied onto the fixed Puzzle1Fijo renderer.
-			if (auxiliarParaControlUtilizarVariableEnForEach == 0) {
+			if (indiceElemento == 0) {
 				_srPuzzle1Fijo.sprite = SpriteAAsignar;
 				_srPuzzle1Fijo.color = ColorAAsignar;
 			}
 
-			auxiliarParaControlUtilizarVariableEnForEach = auxiliarParaControlUtilizarVariableEnForEach + 1;
+			indiceElemento = indiceElemento + 1;
 		}
 
         _jugando = true;
@@ -316,7 +316,7 @@ public class PuzzleManager : LevelManager {
                 }
             }
 
-            int _auxiliar = 1;
+            int _numeroPieza = 1;
             foreach (ElementoPuzzle _piezaPuzzle in ElementosPuzzle)
             {
                 // A piece snaps only when it is near its silhouette, not yet placed (collider
@@ -335,10 +335,10 @@ public class PuzzleManager : LevelManager {
                     _piezaPuzzle.Puzzle.GetComponent<ArrastreForma>().Celebrar();
 
                     // Animator triggers are numbered 1 to 5 in ElementosPuzzle order.
-                    _anim.SetTrigger("PiezaResuelta" + _auxiliar.ToString());
+                    _anim.SetTrigger("PiezaResuelta" + _numeroPieza.ToString());
                     _mm.PlayAcierto();
                 }
-                _auxiliar += 1;
+                _numeroPieza += 1;
             }
 
             // Five placed pieces end the game. _resuelto then stops Update from calling this
@@ -387,14 +387,14 @@ public class PuzzleManager : LevelManager {
     /// </summary>
     public void TraerAlFrente(GameObject _pieza)
     {
-        Vector3 _aux;
-        int _valor = 0;
+        Vector3 _posicion;
+        int _ordenAnterior = 0;
         if (_pieza != null)
         {
-            _aux = _pieza.transform.position;
-            _aux.z = -0.1f;
-            _pieza.transform.position = _aux;
-            _valor = _pieza.GetComponent<SpriteRenderer>().sortingOrder;
+            _posicion = _pieza.transform.position;
+            _posicion.z = -0.1f;
+            _pieza.transform.position = _posicion;
+            _ordenAnterior = _pieza.GetComponent<SpriteRenderer>().sortingOrder;
             _pieza.GetComponent<SpriteRenderer>().sortingOrder = 210;
             if (_pieza.transform.childCount > 0)
             {
@@ -408,11 +408,11 @@ public class PuzzleManager : LevelManager {
             _i += 1;
             if (_elem.Puzzle != _pieza)
             {
-                if (_elem.Puzzle.GetComponent<SpriteRenderer>().sortingOrder > _valor)
+                if (_elem.Puzzle.GetComponent<SpriteRenderer>().sortingOrder > _ordenAnterior)
                 {
-                    _aux = _elem.Puzzle.transform.position;
-                    _aux.z += 0.02f;
-                    _elem.Puzzle.transform.position = _aux;
+                    _posicion = _elem.Puzzle.transform.position;
+                    _posicion.z += 0.02f;
+                    _elem.Puzzle.transform.position = _posicion;
                     SpriteRenderer _spr = _elem.Puzzle.GetComponent<SpriteRenderer>();
                     _spr.sortingOrder = _spr.sortingOrder - 2;
                     if (_elem.Puzzle.transform.childCount > 0)

@@ -22,7 +22,7 @@ public class Sorteos : MonoBehaviour {
         int[] sorteo = new int[total];
         int r = 0;
         bool sigue = false;
-        int quedan = 0;
+        int apariciones = 0;
         for (int i = 0; i < total; i++)
         {
             do
@@ -31,13 +31,13 @@ public class Sorteos : MonoBehaviour {
                 // need more retries, since fewer values are still free.
                 r = UnityEngine.Random.Range(0, numElementos);
                 sigue = false;
-                quedan = 0;
+                apariciones = 0;
                 for (int j = 0; j < i; j++)
                 {
                     if (sorteo[j] == r)
                     {
-                        quedan++;
-                        if (quedan > repeticiones)
+                        apariciones++;
+                        if (apariciones > repeticiones)
                         {
                             sigue = true;
                             break;

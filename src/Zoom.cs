@@ -38,12 +38,12 @@ public class Zoom : MonoBehaviour {
 			_progress = Mathf.MoveTowards (_progress, 1, Time.deltaTime/ZoomTime);
 
 			// Empezamos zoom
-			Vector3 posicionOriga = this.transform.position;
+			Vector3 posicionAnterior = this.transform.position;
 			
 			transform.position = Vector3.Lerp (_posicionInicial, _posicionFinal, _progress);
 
 			// Mover el Parallax
-			_parallax.MoveLayers(transform.position - posicionOriga);
+			_parallax.MoveLayers(transform.position - posicionAnterior);
 
 			this.GetComponent <Camera>().orthographicSize = Mathf.Lerp(_sizeInicial, _sizeFinal, _progress);
 			
