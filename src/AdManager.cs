@@ -139,8 +139,6 @@ public class AdManager : MonoBehaviour {
 
 	// Función que se llama cuando se ha completado el vídeo y se gana la moneda
 	void OnRewardVideoRewarded(object sender, Reward args) {
-
-		float ps = (float)args.Amount;
 	}
 
 

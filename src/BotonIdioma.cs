@@ -9,7 +9,7 @@ public class BotonIdioma : BotonGenerico {
 	//--- Métodos de MonoObj
 	void Start() {
 		// This throws if no object named MenuManager exists in the scene.
-		_menuManager = (GameObject.Find ("MenuManager")).GetComponent <MenuManager> () as MenuManager;
+		_menuManager = (GameObject.Find ("MenuManager")).GetComponent <MenuManager> ();
 	}
 	
 	//--- Métodos de Botón Genérico

@@ -138,8 +138,7 @@ public class DidacticoManager : LevelManager
     }
 
     /// <summary>
-    /// This method is not called in this file and is presumably run from an animation event after
-    /// "FinElegirNivel". It starts the timer.
+    /// Run from an animation event after "FinElegirNivel". It starts the timer.
     /// </summary>
     void PrepararPuzle()
     {

@@ -449,8 +449,8 @@ public class GlobosManager : LevelManager {
     }
 
     public void PartidaPerdida() {
-        float tiempo = Mathf.FloorToInt(Time.time - _tiempoInicial);
-        Analitica("Pierde", (int)tiempo, 0);
+        int tiempo = Mathf.FloorToInt(Time.time - _tiempoInicial);
+        Analitica("Pierde", tiempo, 0);
 
         _jugando = false;
         ExplotarGlobos();

@@ -445,7 +445,7 @@ public class MemoryManager : LevelManager
 
         // Stars fall by one for every 3 seconds per pair, with a minimum of 1; e.g. 8 tiles in 25
         // s gives 25/12 = 2, so 10 - 2 = 8 stars.
-        int nuevasEstrellas = Mathf.Max(1, Mathf.FloorToInt(10 - Mathf.FloorToInt(t / (3 * (_numeroPiezas / 2)))));
+        int nuevasEstrellas = Mathf.Max(1, 10 - Mathf.FloorToInt(t / (3 * (_numeroPiezas / 2))));
         // A second "Gana" event is sent, this time with the time and stars; the earlier one
         // carries zeros.
         Analitica("Gana", Mathf.FloorToInt(t), nuevasEstrellas);

@@ -38,9 +38,6 @@ public class MemoryPuzzleManager : MonoBehaviour
         float width = transform.localScale.x / PuzzleColumns;
         float height = transform.localScale.y / PuzzleRows;
 
-        float uvWidth = 1f / PuzzleColumns;
-        float uxHeight = 1f / PuzzleRows;
-
         transform.localScale = Vector3.one;
         // Each hidden image gives one pair, so PuzzleColumns times PuzzleRows must equal twice the
         // number of images.

@@ -1023,7 +1023,7 @@ public class MenuManager : MonoBehaviour
                         posIndicadorNuevo.x = posicionesCamara[subStage];
 
                         indicadorNuevoJuego.transform.position = posIndicadorNuevo;
-                        indicadorNuevoJuego.gameObject.SetActive(true);
+                        indicadorNuevoJuego.SetActive(true);
                         if (IndicadorUltimoJuego.Instance != null)
                         {
                             IndicadorUltimoJuego.Instance.ActivateArrows();

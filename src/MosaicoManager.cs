@@ -157,8 +157,7 @@ public class MosaicoManager : LevelManager {
 	/// rects grow upward, hence the flipped row index: in a 3-row cut, row 0 takes the top third.
 	/// </summary>
 	public Sprite ObtenerPorcion(Sprite _dibujo,  int _cortesV, int _cortesH, int columna, int fila){
-		Sprite original = _dibujo;
-		Rect rect = original.rect;
+		Rect rect = _dibujo.rect;
 		float xI = rect.width / _cortesH;
 		float yI = rect.height / _cortesV;
 		
@@ -168,7 +167,7 @@ public class MosaicoManager : LevelManager {
 		rect.yMin += yI * (_cortesV - fila - 1);
 		rect.yMax = Mathf.Min(rect.yMin + yI, _dibujo.texture.height);
 		
-		Sprite trozo = Sprite.Create(original.texture, rect, new Vector2(0.5f, 0.5f), 50.0f);
+		Sprite trozo = Sprite.Create(_dibujo.texture, rect, new Vector2(0.5f, 0.5f), 50.0f);
 		return trozo;
 		
 	}
@@ -201,7 +200,7 @@ public class MosaicoManager : LevelManager {
 		
 		for(int i = 0; i < _numFilas; i++){
 			for(int j = 0; j < _numColumnas; j++){
-				GameObject nuevo = Instantiate(_prefabTile) as GameObject;
+				GameObject nuevo = Instantiate(_prefabTile);
 				nuevo.transform.parent = _padre;
 				nuevo.transform.localScale = new Vector3(_dimensionesX, _dimensionesY, 1.0f);
 				
@@ -330,7 +329,7 @@ public class MosaicoManager : LevelManager {
 		
 		// Stars start at 10 and drop by one for every (pieces/2)*2 seconds, never below 1.
 		// Example: 16 pieces allows 16 seconds per star, so 50 seconds earns 7.
-		int _estrellas = Mathf.Max(1, Mathf.FloorToInt((float)(10 - Mathf.FloorToInt(_tiempoEmpleado / (2 * (float)(_numeroPiezas / 2))))));
+		int _estrellas = Mathf.Max(1, 10 - Mathf.FloorToInt(_tiempoEmpleado / (2 * (_numeroPiezas / 2))));
 		Analitica("Gana", Mathf.FloorToInt(_tiempoEmpleado), _estrellas);
 		GameObject.Find("NumeroEstrellas").GetComponent<EasyFontTextMesh>().Text = _estrellas.ToString();
 		_gm.Estrellas += _estrellas;

@@ -372,7 +372,7 @@ public class PuzzleManager : LevelManager {
         }
         // One star is lost per full 10 seconds: 0–9 s gives 10, 35 s gives 7, and 90 s or more
         // gives 1.
-        int _estrellas = Mathf.Max(1, Mathf.FloorToInt(10 - Mathf.FloorToInt(_tiempoTotal / 10)));
+        int _estrellas = Mathf.Max(1, 10 - Mathf.FloorToInt(_tiempoTotal / 10));
         Analitica("Gana", Mathf.FloorToInt(_tiempoTotal), _estrellas);
         GameObject.Find("NumeroEstrellas").GetComponent<EasyFontTextMesh>().Text = _estrellas.ToString();
         _gm.Estrellas += _estrellas;

@@ -126,14 +126,8 @@ public class RelojManager : LevelManager
 
 
             #region Nuevos niveles
-            float v1 = 0.1f;
-            float v2 = 0.2f;
-            float v3 = 0.3f;
-            float v4 = 0.4f;
-            float v5 = 0.5f;
-            float v6 = 0.6f;
             // These are indexed by parametros.velocidad, so every entry there must be 0 to 5.
-            _nivelesVelocidad = new float[] { v1, v2, v3, v4, v5, v6 };
+            _nivelesVelocidad = new float[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.5f, 0.6f };
             #endregion
 
             #region Asignaciones de referencias
@@ -430,8 +424,7 @@ public class RelojManager : LevelManager
 
     bool Comprobar(bool pulsado, string textoGlobo)
     {
-        bool acierto = false;
-        acierto = textoGlobo == _resultado;
+        bool acierto = textoGlobo == _resultado;
         // With pulsado false the result is inverted. The only caller that does this is the
         // timeout.
         if (!pulsado) acierto = !acierto;
