@@ -197,7 +197,7 @@ public class DidacticoManager : LevelManager
         // bottom, so the row is flipped. For example, on a 3x2 grid piece 4 is column 1, row 1,
         // which is the bottom rect row.
         int columna = pieza % _cortesH;
-        int fila = Mathf.FloorToInt(pieza / _cortesH);
+        int fila = pieza / _cortesH;
         rectangulo.xMin += paso_x * columna;
         rectangulo.xMax = rectangulo.xMin + paso_x;
         rectangulo.yMin += paso_y * (_cortesV - fila - 1);
